@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
-using PriveLio.Promotion;
 using Data;
 using PriveLio;
-using PriveLio.Context;
 using PriveLio.Diagnostics;
 using PriveLio.Store;
 using Facebook.Unity;
@@ -57,7 +55,7 @@ public class Director : MonoBehaviour
         {
             AdManager.Run(AdEntry.ENTRY_3);
 
-            if (BMPlatform.isFirstRun)
+            if (Context.BMPlatform.isFirstRun)
             {
                 // On first launch, interstitials are held back for 120 seconds.
                 AdManager.SkipInterstitial(120);
@@ -92,6 +90,7 @@ public class Director : MonoBehaviour
 		Input.multiTouchEnabled = false;
         Scene.EnableAndroidEscapeEvent = true;
         Scene.ChangeTo("MainScene", false);
+        DailyReward.Init();
 
         DWATTLight.logEvent("LoadCompleteTime", Time.realtimeSinceStartup.ToString(), "OUT");
 		

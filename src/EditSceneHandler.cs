@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PriveLio.Diagnostics;
-using TwoPhaseTween;
 using PriveLio.IO;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PriveLio.Diagnostics;
-using TwoPhaseTween;
 
 public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandlerBase, IScrollPage
 {

@@ -1,7 +1,5 @@
 using PriveLio;
-using PriveLio.Platform;
 using PriveLio.Text;
-using BlockArt;
 using SeltaVex;
 using System;
 using System.Collections;

@@ -43,7 +43,7 @@ public class NeedCoinsPopupHandler : MonoBehaviour, IPopupWnd
         Scene.Lock();
         Platform.SetRecoverPoint("videoad");
 
-        PriveLio.Context.AdManager.ShowVideo("NeedCoinsPopupRewardAds", new System.Action<bool>(
+        AdManager.ShowVideo("NeedCoinsPopupRewardAds", new System.Action<bool>(
             success =>
             {
                 if (success)

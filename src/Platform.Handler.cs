@@ -1,6 +1,5 @@
 using UnityEngine;
 using PriveLio.Diagnostics;
-using PriveLio.Localization;
 using SeltaVex;
 
 //////////////////////////////////////////////////////////////////////////

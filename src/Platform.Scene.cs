@@ -1,5 +1,4 @@
 using SeltaVex;
-using SeltaVex.Sprite;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using PriveLio.Diagnostics;

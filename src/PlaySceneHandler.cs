@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PriveLio;
-using PriveLio.Context;
 using Mathf = UnityEngine.Mathf;
 using PriveLio.Diagnostics;
 using SeltaVex;

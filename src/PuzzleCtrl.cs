@@ -7,7 +7,6 @@ using Data;
 using PriveLio;
 using PriveLio.Diagnostics;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 public class PuzzleCtrl : MonoBehaviour
 {

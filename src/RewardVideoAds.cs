@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using PriveLio.Context;
 
 /// <summary>
 /// Gates rewarded videos by connectivity, ad readiness and a daily limit per type.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PriveLio.Context;
+using static PriveLio.Context;
 
 
 public static class ServerPrice

@@ -109,7 +109,7 @@ public class StoreItem : BMRecycler
 		// The screen stays locked until the store answers; Unlock runs on both success and
 		// failure.
 		Scene.Lock( "Loading" );
-		Store.UncleBill.AskForBuy( shopItem.GetPriceID(), shopItem.consumable, ( success ) => 
+		PriveLio.Store.UncleBill.AskForBuy( shopItem.GetPriceID(), shopItem.consumable, ( success ) => 
 		{
 			if( success )
 			{
@@ -121,7 +121,7 @@ public class StoreItem : BMRecycler
 				}
 
 				// Ads stop after any successful purchase, not only the ads-free one.
-				Context.AdManager.Stop();
+				AdManager.Stop();
 
 				if( OnCompleteBuy != null )
 					OnCompleteBuy( shopItem.id, icon.transform.position );

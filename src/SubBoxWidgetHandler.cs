@@ -1,5 +1,4 @@
 using UnityEngine;
-using SeltaVex.Sprite;
 
 public class SubBoxWidgetHandler : MonoBehaviour , IWidget
 {

@@ -9,7 +9,6 @@ namespace GooglePlayGames.BasicApi
 {
     using System;
     using GooglePlayGames.BasicApi.SavedGame;
-    using UnityEngine.SocialPlatforms;
 
     public enum Gravity
     {

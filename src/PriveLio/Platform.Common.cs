@@ -1,4 +1,3 @@
-using SeltaVex.Sprite;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using SeltaVex;

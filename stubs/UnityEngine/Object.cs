@@ -1,0 +1,370 @@
+// Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform (a real 2D
+// hierarchy: position, scale and rotation about z), coroutine yield types, attributes and the enums the game uses.
+// The frame loop and the lifecycle calls live in Player.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int nextId;
+		internal readonly int id = ++nextId;
+		internal bool destroyed;
+		string objName = "";
+
+		internal virtual Object NameHolder { get { return this; } }
+		// A field named "name" in a script (ModeItem) hides this; the stand-in always reads it through Object.
+		public string name { get { return NameHolder.objName; } set { NameHolder.objName = value ?? ""; } }
+		public int GetInstanceID() { return id; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		/// <summary>Destroys at the end of the current frame (Unity's timing).</summary>
+		public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Player.QueueDestroy(obj); }
+		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
+			if (!ReferenceEquals(g, null)) g.transform.root.gameObject.keep = true;
+		}
+		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			var r = new List<T>();
+			foreach (GameObject g in Player.objects)
+				if (!g.destroyed && g.activeInHierarchy)
+				{
+					if (g is T t) r.Add(t);
+					foreach (Component c in g.comps) if (c is T ct && !c.destroyed) r.Add(ct);
+				}
+			return r.ToArray();
+		}
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public override bool Equals(object o) { return o is Object x ? this == x : o == null && IsNull(this); }
+		public override int GetHashCode() { return id; }
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+		internal override Object NameHolder { get { return (Object)go ?? this; } }
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go.transform; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string tag) { return go.CompareTag(tag); }
+		public T GetComponent<T>() { return go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return go.GetComponent(type); }
+		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		bool en = true;
+		internal bool awoken, on, started;
+		public bool enabled { get { return en; } set { if (en == value) return; en = value; Player.Refresh(this); } }
+		public bool isActiveAndEnabled { get { return on; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
+		public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.root == routine); }
+		public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
+		public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
+		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.Inv { b = this, m = methodName, at = Time.timeD + time }); }
+		public void CancelInvoke() { Player.invokes.RemoveAll(i => i.b == this); }
+		public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.b == this && i.m == methodName); }
+		public bool IsInvoking(string methodName) { return Player.invokes.Any(i => i.b == this && i.m == methodName); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new List<Component>();
+		internal bool self = true, keep, placeholder, blank;
+		readonly Transform tr;
+		string tg = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			tr = new Transform { go = this };
+			comps.Add(tr);
+			Player.Register(this);
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		public Transform transform { get { return tr; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get { return tg; } set { tg = value ?? "Untagged"; } }
+		public int layer;
+		public bool CompareTag(string tag) { return tg == tag; }
+		public bool activeSelf { get { return self; } }
+		public bool activeInHierarchy { get { return self && !destroyed && (tr.p == null || tr.p.go.activeInHierarchy); } }
+		public void SetActive(bool value) { if (self == value) return; self = value; Player.Changed(this); }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform)) return tr;
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (t != null && Find(t) == null) AddComponent(t);
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.go = this;
+			comps.Add(c);
+			Player.Added(c);
+			return c;
+		}
+
+		internal Component Find(Type type) { return comps.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+
+		/// <summary>On a blank placeholder object (a child the game reached by Find, or made for a GameObject
+		/// field) a missing engine or tk2d component is added on first use, as the scene would have had it.</summary>
+		public Component GetComponent(Type type)
+		{
+			Component c = Find(type);
+			if (c == null && blank && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Object).Assembly)
+			{
+				if (type == typeof(Collider)) type = typeof(BoxCollider);
+				if (!type.IsAbstract) c = AddComponent(type);
+			}
+			return c;
+		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public bool TryGetComponent<T>(out T component) { component = (T)(object)Find(typeof(T)); return component != null; }
+		public T[] GetComponents<T>() { return comps.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			var r = new List<T>();
+			Collect(this, includeInactive, r);
+			return r.ToArray();
+		}
+		static void Collect<T>(GameObject g, bool inactive, List<T> r)
+		{
+			if (!inactive && !g.activeInHierarchy) return;
+			r.AddRange(g.GetComponents<T>());
+			foreach (Transform k in g.tr.kids) Collect(k.go, inactive, r);
+		}
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Player.SendMessage(this, methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Player.SendMessage(this, methodName, null, options); }
+
+		/// <summary>Finds an active object by name, or by path "a/b/c" ("/a/b" for a root).</summary>
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+				foreach (GameObject g in Player.objects)
+					if (g.tr.p == null && g.name == parts[0] && g.activeInHierarchy)
+					{
+						Transform t = g.tr.FindChild(parts[1], false);
+						if (t != null && t.go.activeInHierarchy) return t.go;
+					}
+				return null;
+			}
+			return Player.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return Player.objects.FirstOrDefault(g => g.tg == tag && g.activeInHierarchy); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.objects.Where(g => g.tg == tag && g.activeInHierarchy).ToArray(); }
+	}
+
+	/// <summary>A real hierarchy: each transform is a 2D affine map (rotation about z and x/y scale, mirrored
+	/// included) plus z scale and offset. World rotation is the sum of the local z angles, as Unity composes
+	/// rotations; setting the parent keeps the world position, rotation and scale.</summary>
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform p;
+		internal readonly List<Transform> kids = new List<Transform>();
+		Vector3 lp, ls = Vector3.one, le;
+
+		internal struct M
+		{
+			public double a, b, c, d, tx, ty, sz, tz;
+			public static M operator *(M A, M B)
+			{
+				return new M
+				{
+					a = A.a * B.a + A.b * B.c, b = A.a * B.b + A.b * B.d, c = A.c * B.a + A.d * B.c, d = A.c * B.b + A.d * B.d,
+					tx = A.a * B.tx + A.b * B.ty + A.tx, ty = A.c * B.tx + A.d * B.ty + A.ty, sz = A.sz * B.sz, tz = A.sz * B.tz + A.tz
+				};
+			}
+			public Vector3 Apply(Vector3 v) { return new Vector3((float)(a * v.x + b * v.y + tx), (float)(c * v.x + d * v.y + ty), (float)(sz * v.z + tz)); }
+			public bool Invert(out M r)
+			{
+				double det = a * d - b * c;
+				r = default(M);
+				if (Math.Abs(det) < 1e-12 || Math.Abs(sz) < 1e-12) return false;
+				r.a = d / det; r.b = -b / det; r.c = -c / det; r.d = a / det;
+				r.tx = -(r.a * tx + r.b * ty); r.ty = -(r.c * tx + r.d * ty);
+				r.sz = 1 / sz; r.tz = -tz / sz;
+				return true;
+			}
+			public static readonly M I = new M { a = 1, d = 1, sz = 1 };
+		}
+
+		internal static void CosSin(double deg, out double c, out double s)
+		{
+			double r = deg % 360; if (r < 0) r += 360;
+			if (r % 90 == 0) { int q = (int)(r / 90); c = q == 0 ? 1 : q == 2 ? -1 : 0; s = q == 1 ? 1 : q == 3 ? -1 : 0; }
+			else { c = Math.Cos(r * Math.PI / 180); s = Math.Sin(r * Math.PI / 180); }
+		}
+		static float Norm(double a) { a %= 360; if (a < 0) a += 360; return a >= 360 ? 0 : (float)a; }
+
+		internal M Local()
+		{
+			CosSin(le.z, out double c, out double s);
+			return new M { a = c * ls.x, b = -s * ls.y, c = s * ls.x, d = c * ls.y, tx = lp.x, ty = lp.y, sz = ls.z, tz = lp.z };
+		}
+		internal M World() { M m = Local(); for (Transform t = p; t != null; t = t.p) m = t.Local() * m; return m; }
+		Vector3 WorldEuler() { Vector3 e = le; for (Transform t = p; t != null; t = t.p) e += t.le; return e; }
+
+		public Vector3 localPosition { get { return lp; } set { lp = value; } }
+		public Vector3 localScale { get { return ls; } set { ls = value; } }
+		public Vector3 localEulerAngles { get { return new Vector3(Norm(le.x), Norm(le.y), Norm(le.z)); } set { le = value; } }
+		public Vector3 eulerAngles
+		{
+			get { Vector3 e = WorldEuler(); return new Vector3(Norm(e.x), Norm(e.y), Norm(e.z)); }
+			set { le = p == null ? value : value - p.WorldEuler(); }
+		}
+		public Vector3 position
+		{
+			get { M m = World(); return new Vector3((float)m.tx, (float)m.ty, (float)m.tz); }
+			set { lp = p == null ? value : p.InverseTransformPoint(value); }
+		}
+		public Vector3 lossyScale { get { M m = World(); CosSin(-WorldEuler().z, out double c, out double s); return new Vector3((float)(c * m.a - s * m.c), (float)(s * m.b + c * m.d), (float)m.sz); } }
+		public Vector3 TransformPoint(Vector3 v) { return World().Apply(v); }
+		public Vector3 InverseTransformPoint(Vector3 v)
+		{
+			M m = World();
+			if (m.Invert(out M inv)) return inv.Apply(v);
+			return new Vector3(v.x - (float)m.tx, v.y - (float)m.ty, v.z - (float)m.tz);
+		}
+
+		public Transform parent { get { return p; } set { SetParent(value, true); } }
+		public void SetParent(Transform parent) { SetParent(parent, true); }
+		public void SetParent(Transform parent, bool worldPositionStays)
+		{
+			if (ReferenceEquals(parent, p)) return;
+			for (Transform t = parent; t != null; t = t.p) if (t == this) { Debug.LogError("Can't parent " + name + " under its own child"); return; }
+			M w = World();
+			Vector3 we = WorldEuler();
+			if (p != null) p.kids.RemoveAll(k => ReferenceEquals(k, this));
+			p = parent;
+			if (p != null) p.kids.Add(this);
+			if (worldPositionStays && (p == null ? true : p.World().Invert(out M _)))
+			{
+				M inv = M.I;
+				if (p != null) p.World().Invert(out inv);
+				M l = inv * w;
+				le = p == null ? we : we - p.WorldEuler();
+				CosSin(-le.z, out double c, out double s);
+				lp = new Vector3((float)l.tx, (float)l.ty, (float)l.tz);
+				ls = new Vector3((float)(c * l.a - s * l.c), (float)(s * l.b + c * l.d), (float)l.sz);
+			}
+			Player.Changed(go);
+		}
+
+		public Transform root { get { Transform t = this; while (t.p != null) t = t.p; return t; } }
+		public int childCount { get { return kids.Count; } }
+		public Transform GetChild(int index) { return kids[index]; }
+		public IEnumerator GetEnumerator() { return kids.ToList().GetEnumerator(); }
+
+		/// <summary>Finds a child by name or path. On a placeholder (no scene file exists) a missing child is made
+		/// blank on first use.</summary>
+		public Transform Find(string path) { return FindChild(path, go.placeholder); }
+		internal Transform FindChild(string path, bool make)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform k = t.kids.FirstOrDefault(x => x.name == part);
+				if (k == null)
+				{
+					if (!make) return null;
+					var g = new GameObject(part) { placeholder = true, blank = true };
+					g.transform.SetParent(t, false);
+					k = g.transform;
+				}
+				t = k;
+			}
+			return t;
+		}
+	}
+
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitUntil : YieldInstruction
+	{
+		internal Func<bool> predicate;
+		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+	}
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator root;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal double until;
+		internal int frame;
+		internal Coroutine wait;
+		internal Func<bool> waitUntil;
+		internal bool done;
+	}
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public bool allowSceneActivation = true;
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type type) { m_Type0 = type; }
+		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
+		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
+	}
+
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+		Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+	}
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, LeftControl = 306,
+		Mouse0 = 323, Mouse1, Mouse2
+	}
+}
