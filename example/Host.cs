@@ -108,7 +108,20 @@ public class Host
 		r.Add(g);
 		for (int i = 0; i < g.transform.childCount; i++) Walk(g.transform.GetChild(i).gameObject, r);
 	}
-	public static string PathOf(GameObject g) { return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name; }
+	/// <summary>The hierarchy path; among siblings of the same name the Nth is written NAME[N] (from 1).</summary>
+	public static string PathOf(GameObject g)
+	{
+		Transform p = g.transform.parent;
+		string seg = g.name;
+		if (p != null)
+		{
+			int n = 0, k = 0;
+			for (int i = 0; i < p.childCount; i++)
+				if (p.GetChild(i).name == g.name) { n++; if (p.GetChild(i) == g.transform) k = n; }
+			if (n > 1) seg += "[" + k + "]";
+		}
+		return p == null ? seg : PathOf(p.gameObject) + "/" + seg;
+	}
 	static bool Has<T>(GameObject g) { return g.GetComponents<T>().Length > 0; }
 
 	/// <summary>The logical scene: the active object(s) carrying an IGameScene script.</summary>
@@ -278,7 +291,8 @@ public class Host
 		Frames(1 + SettleFrames);
 	}
 
-	/// <summary>What the inspector does: sets a field or property of a script on OBJECT (active first, else any).</summary>
+	/// <summary>What the inspector does: sets a field or property of a script on OBJECT (active first, else any),
+	/// then runs a frame, as the editor keeps running while one edits.</summary>
 	public void Set(string obj, string field, string value)
 	{
 		GameObject g = FindActive(obj) ?? Pick(Player.Objects, obj) ?? throw new Exception("no object " + obj);
@@ -291,5 +305,9 @@ public class Host
 			}
 		throw new Exception("no field " + field + " on " + PathOf(g));
 	}
-	void Report(Component c, string field, object v) { Out.WriteLine(PathOf(c.gameObject) + " " + c.GetType().Name + "." + field + " = " + v); }
+	void Report(Component c, string field, object v)
+	{
+		Out.WriteLine(PathOf(c.gameObject) + " " + c.GetType().Name + "." + field + " = " + v);
+		Frames(1);
+	}
 }

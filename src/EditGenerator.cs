@@ -206,6 +206,7 @@ public class EditGenerator
         isUpdate = _isUpdate;
         isSpin = _isSpin;
         isMirror = _isMirror;
+        boardColor = null;
 
         overlapBlockCount = _overlapBlockCount;
         artName = _artName;
@@ -854,6 +855,13 @@ public class EditGenerator
         List<Data.Level> levels = new List<Data.Level>();
         try
         {
+            // Reads 1.txt, 2.txt, ... from the folder that SplitPackageToEachLevel writes, up to
+            // the first missing file.
+            for (int i = 1; ; ++i)
+            {
+                strJson = JsonFileSystem.Read(packageName.Replace("/", "_") + "/" + i);
+                levels.Add(JsonReader.Deserialize<Data.Level>(strJson));
+            }
         }
         catch (FileNotFoundException e)
         {
@@ -979,8 +987,8 @@ public class EditGenerator
         List<Data.Level> levels = GetLevels();
         
         // Update mode overwrites levels in place starting at index, so index must be valid and
-        // there must be room for every generated level. isSpin and isMirror are applied only on
-        // this path.
+        // there must be room for every generated level. isSpin and isMirror are set again here for
+        // the level that SaveArtName passes in.
         if (isUpdate)
         {
             for (int i = 0; i < generatorLevels.Count; ++i)
@@ -1032,8 +1040,7 @@ public class EditGenerator
         packageName = _packageName;
 
         string FolderName = string.Empty;
-        // Slashes in the package name become underscores so the folder is one level deep. The
-        // folder must already exist for File.WriteAllText to succeed.
+        // Slashes in the package name become underscores so the folder is one level deep.
         if (packageName.Contains("/"))
             FolderName = packageName.Replace("/", "_");
         else
@@ -1055,6 +1062,7 @@ public class EditGenerator
                 path = "Assets/Data/text/" + DataContainer<Data.Root>.GetPostfix() + "/" + FolderName + "/" + (i + 1) + ".txt";
             }
 
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, eachLevel);
             Debug.Log("Split Complete : " + path);
         }
@@ -1062,6 +1070,7 @@ public class EditGenerator
 
     public void MergeLevelToPackage(string _packageName)
     {
+        packageName = _packageName;
         List<Data.Level> levels = GetLevelsFromFolder();
 
         for (int i = 0; i < levels.Count; ++i)
@@ -1203,6 +1212,7 @@ public class EditGenerator
         level.isRotate = isRotate;
         level.isFake = isFake;
         level.isMirror = isMirror;
+        level.isSpin = isSpin;
         level.blockcount = blockCount;
         level.artName = artName;
 
@@ -1318,6 +1328,10 @@ public class EditGenerator
 
     private byte[][] ConvertColor()
     {
+        // Without board colours (random boards) the level carries none.
+        if (boardColor == null)
+            return null;
+
         byte[][] blocks = new byte[blockCount][];
         if (isFake)
             blocks = new byte[blockCount + fakeCount][];
@@ -1339,8 +1353,7 @@ public class EditGenerator
             for (int j = 0; j < eachBlocks.Count; ++j)
             {
                 // boardColor is read with the board's coordinates, so it must be at least width by
-                // height. RandomGeneratorLevel does not set it and uses whatever is left from the
-                // previous call.
+                // height.
                 blocks[i][j] = (byte)boardColor[eachBlocks[j].x][eachBlocks[j].y];
             }
         }

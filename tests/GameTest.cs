@@ -1,0 +1,69 @@
+// The tests' base: each test gets a fresh world (objects, PlayerPrefs in a file of its own, stand-ins,
+// the framework's caches) and a host to drive the game as a player would. Tests run one at a time.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected static readonly string Repo = FindRepo();
+	protected readonly StringWriter Output = new StringWriter();
+	protected readonly Host Host;
+	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	string dataCopy;
+
+	protected GameTest()
+	{
+		Directory.SetCurrentDirectory(Repo);
+		PlayerPrefs.Path = prefs;
+		Player.Reset();
+		StandIns.Reset();
+		PriveLio.Platform.Reset();
+		Host = new Host(Output);
+	}
+
+	static string FindRepo()
+	{
+		string d = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(d, "Game.slnx"))) d = Path.GetDirectoryName(d);
+		return d;
+	}
+
+	/// <summary>Starts (or restarts, keeping PlayerPrefs) the game from its first scene.</summary>
+	protected void Start(float seconds = 1f) { Host.Start("loading", seconds); }
+
+	/// <summary>Runs host commands, one a line; returns what they printed.</summary>
+	protected string Run(params string[] commands)
+	{
+		int from = Output.GetStringBuilder().Length;
+		foreach (string c in commands) Host.Execute(c);
+		return Output.ToString().Substring(from);
+	}
+
+	/// <summary>Works in a temporary copy of the data folder, as the editor writes into it.</summary>
+	protected string UseDataCopy()
+	{
+		dataCopy = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid().ToString("N"));
+		foreach (string f in Directory.GetFiles(Path.Combine(Repo, "Assets"), "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dataCopy, Path.GetRelativePath(Repo, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		Directory.SetCurrentDirectory(dataCopy);
+		return dataCopy;
+	}
+
+	protected static Data.Root Root { get { return DataContainer<Data.Root>.Data; } }
+	protected static T Find<T>() where T : Component { return Player.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy); }
+
+	public virtual void Dispose()
+	{
+		Directory.SetCurrentDirectory(Repo);
+		File.Delete(prefs);
+		if (dataCopy != null) Directory.Delete(dataCopy, true);
+	}
+}
