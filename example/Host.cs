@@ -24,13 +24,15 @@ public class Host
 	public Host(TextWriter output = null) { Out = output ?? Console.Out; }
 
 	public const string Usage = "commands: screen | tap METHOD [OBJECT] [ARG...] | drag X1 Y1 X2 Y2 [BUTTON] | click X Y [BUTTON] | "
-		+ "key KEYCODE | set OBJECT FIELD VALUE | wait SECONDS | pause | resume | quit";
+		+ "key KEYCODE | set OBJECT FIELD VALUE | wait SECONDS | pause | resume | quit | alarms";
 
 	/// <summary>The build's Unity scenes; no scene file exists, so these builders stand in for them.</summary>
 	public static void RegisterScenes()
 	{
 		Player.Scenes["loading"] = () => new GameObject("Loading").AddComponent<LoadingHandler>();
 		Player.Scenes["EmptyScene"] = () => new GameObject("EmptyScene").AddComponent<EmptyScene>();
+		// the editor palette's check marks: one for "no colour", then one for each block colour
+		Resources.ArrayLengths["EditDrawCtrl.colorObjs"] = 1 + BoxWidgetHandler.SquareBlockName.Length;
 		Player.Scenes["play"] = () =>
 		{
 			var cam = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -56,7 +58,8 @@ public class Host
 	public void Run(TextReader input)
 	{
 		string line;
-		while (!Player.HasQuit && (line = input.ReadLine()) != null) Execute(line);
+		// after a quit only `alarms` still runs (the schedule the device keeps once the game is gone)
+		while ((line = input.ReadLine()) != null && (!Player.HasQuit || line.Trim() == "alarms")) Execute(line);
 		if (!Player.HasQuit) Player.Quit();
 	}
 
@@ -81,6 +84,7 @@ public class Host
 				case "pause": Player.Pause(true); break;
 				case "resume": Player.Pause(false); break;
 				case "quit": Player.Quit(); break;
+				case "alarms": PriveLio.Alarm.Print(); return !Player.HasQuit;
 				default: Out.WriteLine(Usage); break;
 			}
 		}
@@ -197,6 +201,9 @@ public class Host
 				if ((m = Receiver(x, method, out comp)) != null) { target = x; break; }
 			if (m == null) throw new Exception("no " + method + " on " + PathOf(target) + " or under it");
 		}
+		// a button (not a scene or popup root) whose colliders are all off takes no touch: a locked level, a closed mode
+		if (!Has<IGameScene>(target) && !Has<IPopupWnd>(target) && target.GetComponents<BoxCollider>() is BoxCollider[] cs && cs.Length > 0 && cs.All(c => !c.enabled))
+			throw new Exception(PathOf(target) + " takes no taps (its collider is off)");
 		var temp = new List<GameObject>();
 		ParameterInfo[] ps = m.GetParameters();
 		var values = new object[ps.Length];

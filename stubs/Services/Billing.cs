@@ -1,5 +1,5 @@
 // Stands in for the maker's billing plugin (PriveLio.Store.UncleBill, UncleBillContext, ShopItem):
-// the products come from the plain data file products.json beside this file, and a
+// the products come from the plain data file products.json beside this file (embedded), and a
 // purchase answers "not paid" unless a test asked for the next answer (AnswerNextPurchase). A paid
 // non-consumable (adsfree) makes the player rich. Nothing is charged and nothing is kept.
 using System;
@@ -78,19 +78,9 @@ namespace PriveLio.Store
 
 		static List<ShopItem> Load()
 		{
-			string json = null;
 			using (Stream s = typeof(UncleBill).Assembly.GetManifestResourceStream("products.json"))
-				if (s != null) using (StreamReader r = new StreamReader(s)) json = r.ReadToEnd();
-			// Not embedded: the file beside the assembly, else stubs/Services/ of the checkout it was built in.
-			for (string dir = Path.GetDirectoryName(typeof(UncleBill).Assembly.Location); json == null && dir != null; dir = Path.GetDirectoryName(dir))
-				foreach (string file in new[] { Path.Combine(dir, "products.json"), Path.Combine(dir, "stubs", "Services", "products.json") })
-					if (json == null && File.Exists(file)) json = File.ReadAllText(file);
-			if (json == null)
-			{
-				Debug.LogError("[billing] products.json not found");
-				return new List<ShopItem>();
-			}
-			return JsonConvert.DeserializeObject<List<ShopItem>>(json);
+			using (StreamReader r = new StreamReader(s))
+				return JsonConvert.DeserializeObject<List<ShopItem>>(r.ReadToEnd());
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static readonly List<string> Played = new List<string>();
 
 		public static void PlayMusic(string name) { Music = name; Debug.Log("[audio] music " + name); }
-		public static void StopMusic() { Music = null; }
+		public static void StopMusic() { if (Music != null) Debug.Log("[audio] music stopped"); Music = null; }
 		public static void PlaySound(string name) { Played.Add(name); }
 		public static void Clear() { Music = null; Played.Clear(); }
 	}

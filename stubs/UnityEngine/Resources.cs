@@ -34,10 +34,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Fills the null serialized fields of a script and, in turn, of the scripts it brings:
-		/// Camera/tk2dCamera -> the scene camera; a name already made in this prefab -> that object;
+		/// Camera/tk2dCamera -> the scene camera; a name already made in this prefab by this script or one above it -> that object;
 		/// GameObject, Transform or game-script field -> a child named after the field; another component ->
 		/// the script's own object when it is its only field of that type, else a child named after the field.
-		/// Null arrays and lists become empty and null strings "", as Unity deserializes them.</summary>
+		/// Null arrays (but those in ArrayLengths) and lists become empty and null strings "", as Unity deserializes them.</summary>
 		public static void Fill(MonoBehaviour script)
 		{
 			var made = new Dictionary<string, GameObject>();
@@ -53,7 +53,7 @@ namespace UnityEngine
 					object v = f.GetValue(s);
 					if (v != null && !(v is Object o && o == null)) continue;
 					if (ft == typeof(string)) f.SetValue(s, "");
-					else if (ft.IsArray) f.SetValue(s, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsArray) f.SetValue(s, Elements(s, f.Name, ft.GetElementType(), queue));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(s, Activator.CreateInstance(ft));
 					else if (typeof(Texture).IsAssignableFrom(ft)) f.SetValue(s, new Texture2D(1, 1));
 					else if (ft == typeof(Material)) f.SetValue(s, new Material());
@@ -67,7 +67,7 @@ namespace UnityEngine
 		{
 			Camera cam = Camera.main;
 			if (cam != null && (typeof(Camera).IsAssignableFrom(ft) || ft.Name == "tk2dCamera")) return Part(cam.gameObject, ft, queue);
-			if (!made.TryGetValue(field, out GameObject g))
+			if (!made.TryGetValue(field, out GameObject g) || !Above(g.transform.parent, s.transform))
 			{
 				bool child = ft == typeof(GameObject) || ft == typeof(Transform) || IsScript(ft) || sameType > 1;
 				if (!child) return Part(s.gameObject, ft, queue);
@@ -76,6 +76,31 @@ namespace UnityEngine
 				made[field] = g;
 			}
 			return Part(g, ft, queue);
+		}
+
+		/// <summary>A same-named object is shared only when it was made by this script or one above it (PuzzleCtrl's
+		/// curtain is its scene's), not by a sibling (the editor's draw view has its own boardBg beside the puzzle's).</summary>
+		static bool Above(Transform maker, Transform t)
+		{
+			for (; t != null; t = t.parent) if (t == maker) return true;
+			return false;
+		}
+
+		/// <summary>Lengths of the serialized arrays that a scene fills, "Script.field" -> length (the host's scene
+		/// list sets them); each element is a child named after the field. Other arrays are empty.</summary>
+		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+
+		static Array Elements(MonoBehaviour s, string field, Type et, Queue<MonoBehaviour> queue)
+		{
+			ArrayLengths.TryGetValue(s.GetType().Name + "." + field, out int n);
+			Array a = Array.CreateInstance(et, n);
+			for (int i = 0; i < n; i++)
+			{
+				var g = new GameObject(field) { placeholder = true, blank = !IsScript(et) };
+				g.transform.SetParent(s.transform, false);
+				a.SetValue(Part(g, et, queue), i);
+			}
+			return a;
 		}
 
 		static Object Part(GameObject g, Type ft, Queue<MonoBehaviour> queue)
