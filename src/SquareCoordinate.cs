@@ -124,7 +124,7 @@ public class SquareCoordinate : BlockCoordinate
 	{
 		Point point;
         // Undoes the centring: on width 9 and size 1, x = 0 maps to cell 4.
-        point.x = (int)Mathf.Round(position.x / SizeX + width / 2f - 0.5f + MirrorValue);
+        point.x = (int)Mathf.Round((position.x + MirrorValue) / SizeX + width / 2f - 0.5f);
         point.y = (int)Mathf.Round(position.y / SizeY + height / 2f - 0.5f);
 		return point;
 	}

@@ -14,10 +14,9 @@ public class CoordinateTests
 		Assert.Equal(new Vector3(-0.75f, -0.5f, 0), c.PuzzleToWorld(0, 0));
 		Assert.Equal(new Point(3, 2), c.WorldToPuzzle(c.PuzzleToWorld(3, 2)));
 		Assert.False(c.Contains(new Point(4, 0)));
-		// the mirror offset (on the play board, whose cells are 1 unit) moves the world position left,
-		// and WorldToPuzzle takes it back
-		var board = new SquareCoordinate { width = 6, height = 4, size = 1f, MirrorValue = 2.9f };
-		Assert.Equal(-5.4f, board.PuzzleToWorld(0, 0).x, 4);
+		// the mirror offset (a world distance) moves the world position left, and WorldToPuzzle takes it back
+		var board = new SquareCoordinate { width = 6, height = 4, size = 0.5f, MirrorValue = 1.4f };
+		Assert.Equal(-2.65f, board.PuzzleToWorld(0, 0).x, 4);
 		Assert.Equal(new Point(0, 3), board.WorldToPuzzle(board.PuzzleToWorld(0, 3)));
 	}
 

@@ -1,0 +1,279 @@
+// Issue 6, playing a level: pieces dragged from the tray onto the board, hints, reset, the clear and what follows.
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using PriveLio;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+	static PuzzleCtrl Puzzle { get { return Find<PuzzleCtrl>(); } }
+	static BoxRootWidgetHandler Part(string name) { return Puzzle.GetComponentsInChildren<BoxRootWidgetHandler>(true).Single(b => b.name == name); }
+	static Vector3 ScreenOf(Component c) { return Camera.main.WorldToScreenPoint(c.transform.position); }
+	static string Popup() { return Scene.IsPopupOpen() ? Scene.CurrentPopup().name : null; }
+	static int Coins { get { return Wallet.GetItemCount("coin"); } }
+
+	/// <summary>A later run (a first Play opens the art tutorial), then the level, opened as LevelItem.OnClickLevel does.</summary>
+	void Play(string package, int level, GAME_MODE mode)
+	{
+		Start();
+		Start();
+		Root.currentPackage = Root.packages.Concat(Root.specialPackages).Single(p => p.name == package);
+		Root.currentLevel = Root.currentPackage.levels[level];
+		Scene.ChangeTo("PlayScene", mode);
+		Host.Wait(0.5f);
+	}
+
+	/// <summary>Drags piece i from where it lies onto its hint copy's place. PuzzleCtrl.OnMouseDown lifts the piece
+	/// off the finger at full size (centred over it, its bottom 1 unit above; in spin mode by the code's own cos/sin
+	/// offsets, turned with the board), so the release point is the hint's place less that lift.</summary>
+	void DragOnto(int i)
+	{
+		BoxRootWidgetHandler piece = Part("boxRoot" + i);
+		Bounds b = Puzzle.GetBound(piece);
+		float k = piece.transform.localScale.x;
+		Vector3 min = (b.min - piece.transform.position) / k, mid = (b.center - piece.transform.position) / k;
+		float a = Puzzle.transform.eulerAngles.z * Mathf.Deg2Rad;
+		Vector3 bound = a == 0 ? new Vector3(mid.x, min.y - 1) : new Vector3(-(min.x + Mathf.Cos(-45f)), min.y + 1 + Mathf.Sin(-45f));
+		var off = new Vector3(bound.x * Mathf.Cos(a) - bound.y * Mathf.Sin(a), bound.x * Mathf.Sin(a) + bound.y * Mathf.Cos(a));
+		Vector3 from = ScreenOf(piece), to = Camera.main.WorldToScreenPoint(Part("boxHintRoot" + i).transform.position + off);
+		Host.Drag(from.x, from.y, to.x, to.y);
+	}
+
+	void Solve()
+	{
+		for (int i = 0; i < Root.currentLevel.level.Length; i++) DragOnto(i);
+		Host.Wait(2.5f);
+	}
+
+	// ---- one test a job ----
+
+	[Fact]
+	public void AClassicLevelSolvedByDragsClearsSavesTheRecordsAndUnlocksTheNext()
+	{
+		Start();
+		Start();
+		Run("tap OnClickPlay", "tap OnClickMode ModeItem[1]", "tap OnClickPackage PackageItem", "tap OnClickLevel LevelItem[1]");
+		Assert.Contains("PlayScene  text=\"Level - 1\"", Run("screen"));
+		Assert.Equal("Classic_novice", Root.currentPackage.name);
+		Assert.True(Root.currentPackage.levels[1].record.locked);
+		Solve();
+		Assert.Equal("ClearPopup", Popup());
+		Assert.True(Find<ClearPopupHandler>().star.activeSelf);   // a first clear
+		Start();   // what was saved is there after a restart
+		Data.Package classic = Root.packages[1];
+		Assert.True(classic.levels[0].record.isClear);
+		Assert.False(classic.levels[1].record.locked);
+		Assert.Equal("Classic_novice", Root.options.record.quickPackageName);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void ASpinLevelIsSolvedByDragsOnTheBoardTurned45Degrees()
+	{
+		Start();
+		Scene.ChangeTo("PackageScene", GAME_MODE.SPIN);   // as the mode list's (closed) spin row would
+		Run("tap OnClickPackage PackageItem", "tap OnClickLevel LevelItem[1]");
+		Assert.Equal(315f, Puzzle.transform.eulerAngles.z, 3);
+		Solve();
+		Assert.Equal("ClearPopup", Popup());
+		Assert.All(Puzzle.BoardInfos, c => Assert.True(c.index >= 0));
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AMirrorLevelIsSolvedByDragsAndEachPlacedPieceGetsAMirroredCopy()
+	{
+		Start();
+		Scene.ChangeTo("PackageScene", GAME_MODE.MIRROR);
+		Run("tap OnClickPackage PackageItem", "tap OnClickLevel LevelItem[1]");
+		Solve();
+		Assert.Equal("ClearPopup", Popup());
+		BoxRootWidgetHandler[] copies = Puzzle.GetComponentsInChildren<BoxRootWidgetHandler>().Where(r => r.name == "BoxRootWidgetHandler").ToArray();
+		Assert.Equal(Enumerable.Range(0, Root.currentLevel.level.Length), copies.Select(c => c.rootIndex).OrderBy(x => x));
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void APaidHintTakes20CoinsAndAFreeOneNone()
+	{
+		Play("Classic_novice", 9, GAME_MODE.CLASSIC);   // level 10: the free hint's first level
+		Wallet.Gain("coin", 25, "test");
+		Assert.True(Find<PlaySceneHandler>().freeHintButton.activeSelf);
+		Run("tap OnClickHint");
+		Assert.Equal(5, Coins);
+		Assert.True(Part("boxHintRoot0").gameObject.activeSelf);
+		Run("tap OnClickFreeHint", "wait 1");
+		Assert.Equal(5, Coins);
+		Assert.True(Part("boxHintRoot1").gameObject.activeSelf);
+		Assert.Equal(1, RewardVideoAds.GetHintRewardAdsViewCount());
+	}
+
+	[Fact]
+	public void ResetSendsEveryPieceBackToTheTray()
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		DragOnto(0);
+		DragOnto(1);
+		Assert.Equal(8, Puzzle.BoardInfos.Count(c => c.index >= 0));
+		Run("tap OnClickReply", "wait 1");
+		Assert.All(Puzzle.BoardInfos, c => Assert.Equal(-1, c.index));
+		for (int i = 0; i < 4; i++)
+			Assert.True((Part("boxRoot" + i).transform.position - Part("boxInitRoot" + i).transform.position).magnitude < 1e-3f);
+	}
+
+	[Fact]
+	public void NextAfterAClearLoadsTheNextLevel()
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Solve();
+		Run("tap OnClickNext");
+		Assert.Null(Popup());
+		Assert.Same(Root.currentPackage.levels[1], Root.currentLevel);
+		Assert.Contains("PlayScene  text=\"Level - 2\"", Run("screen"));
+		Solve();
+		Assert.Equal("ClearPopup", Popup());
+	}
+
+	[Fact]
+	public void ThePackagesLastLevelGivesItsRewardOnce()
+	{
+		Play("Classic_novice", 11, GAME_MODE.CLASSIC);
+		Solve();
+		Host.Wait(3);
+		Assert.Equal("PackageClearPopup", Popup());
+		Assert.Equal(50, Coins);
+		Assert.True(Root.currentPackage.record.isClear);
+		Run("tap OnClick_ok", "wait 1");
+		Assert.Equal("PackageScene", Host.SceneName());
+
+		Play("Classic_novice", 11, GAME_MODE.CLASSIC);   // played again: shown solved, the first touch puts it back
+		Vector3 p = ScreenOf(Part("boxRoot0"));
+		Run($"click {p.x} {p.y}", "wait 1");
+		Solve();
+		Host.Wait(3);
+		Assert.Equal("PackageClearPopup", Popup());
+		Assert.Equal(50, Coins);
+	}
+
+	[Theory]
+	[InlineData("OnClickNo", "GiveUsFeedbackPopup", "OnClickSend", "SendFeedback")]
+	[InlineData("OnClickYes", "RateUsPopup", "OnClickRate", "RateUs")]
+	public void TheRatingPromptComesAtLevel30AndItsAnswerIsKept(string answer, string next, string button, string key)
+	{
+		Play("novice_art", 29, GAME_MODE.ART);
+		Solve();
+		Host.Wait(3);
+		Run("tap OnClick_ok");
+		Assert.Equal("HavingFunPopup", Popup());
+		Run("tap " + answer);
+		Assert.Equal(next, Popup());
+		Run("tap " + button, "wait 1");
+		Assert.True(PlayerPrefs.HasKey(key));
+		Assert.Equal(answer == "OnClickNo" ? 1 : 0, SeltaVex.Share.FeedbackSent);
+		Assert.Equal("PackageScene", Host.SceneName());
+	}
+
+	// ---- the rules and branches these rest on ----
+
+	[Fact]
+	public void ATapOrAReleaseWithNoShadowSendsThePieceBackToTheTray()
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Vector3 home = Part("boxRoot0").transform.position, s = ScreenOf(Part("boxRoot0"));
+		Run($"click {s.x} {s.y}", "wait 0.5");
+		Assert.True((Part("boxRoot0").transform.position - home).magnitude < 1e-3f);
+		Run($"drag {s.x} {s.y} 600 200", "wait 0.5");
+		Assert.True((Part("boxRoot0").transform.position - home).magnitude < 1e-3f);
+		Assert.All(Puzzle.BoardInfos, c => Assert.Equal(-1, c.index));
+	}
+
+	[Fact]
+	public void FromLevel11TheFifthLiftOfAPlacedPieceNudgesTheHint()
+	{
+		Play("Classic_novice", 10, GAME_MODE.CLASSIC);
+		DragOnto(0);   // placed; each drag below lifts it (freeing its cells) and puts it back
+		for (int i = 0; i < 4; i++) DragOnto(0);
+		Assert.DoesNotContain("hint_notice", AudioDevice.Played);
+		DragOnto(0);
+		Assert.Contains("hint_notice", AudioDevice.Played);
+		Vector3 s = ScreenOf(Part("boxRoot0"));
+		Run($"drag {s.x} {s.y} 600 200", "wait 0.5");   // lifted off the board: its cells are free again
+		Assert.All(Puzzle.BoardInfos, c => Assert.Equal(-1, c.index));
+	}
+
+	[Fact]
+	public void AHintIsPaidOnlyWhenOneIsGivenAndWithoutCoinsTheStoreThenTheVideoOfferOpen()
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Run("tap OnClickHint");
+		Assert.Equal("StorePopup", Popup());
+		Run("tap OnClickClose", "wait 1");
+		Assert.Equal("NeedCoinsPopup", Popup());
+		Run("tap OnClickClose", "wait 1");
+		Wallet.Gain("coin", 100, "test");
+		for (int i = 0; i < 5; i++) Run("tap OnClickHint");   // four pieces: the fifth finds no hint to give
+		Assert.Equal(20, Coins);
+	}
+
+	[Fact]
+	public void TheBackKeyAsksBeforeLeavingALevel()
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Assert.Contains("QuitPopup  text=\"Wait, don't leave!\\nYou can fit more blocks!\"", Run("key Escape", "screen"));
+		Run("tap OnClickKeep");
+		Assert.Equal("PlayScene", Host.SceneName());
+		Run("key Escape", "tap OnClickQuit", "wait 1");
+		Assert.Equal("MainScene", Host.SceneName());
+	}
+
+	[Fact]
+	public void ALockedCellShowsItsLockOnTheBoardAndTheLevelStillClears()
+	{
+		string file = Path.Combine(UseDataCopy(), "Assets/Data/text/Classic_novice_package.txt");
+		JArray levels = JArray.Parse(File.ReadAllText(file));
+		int free = Enumerable.Range(0, 28).First(i => !levels[0]["level"].SelectMany(p => p).Select(c => (int)c).Contains(i));
+		levels[0]["hinder"] = new JArray(free);   // level 1 is 7 x 4
+		File.WriteAllText(file, levels.ToString());
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		HinderWidgetHandler locked = Find<HinderWidgetHandler>();
+		Assert.Equal("square_block_lock", locked.sprite.spriteName);
+		Assert.Equal(new Point(free % 7, free / 7), BlocksCoordinate.coordinate.coordinate.WorldToPuzzle(Puzzle.transform.InverseTransformPoint(locked.transform.position)));
+		Solve();
+		Assert.Equal("ClearPopup", Popup());
+	}
+
+	[Theory]
+	[InlineData("Classic_novice", GAME_MODE.CLASSIC, "LevelScene")]
+	[InlineData("special_1", GAME_MODE.SPECIAL_QUEST, "MainScene")]
+	public void BackLeavesForTheLevelListOrInTheQuestTheMainMenu(string package, GAME_MODE mode, string scene)
+	{
+		Play(package, 0, mode);
+		Run("tap OnClickBack", "wait 1");
+		Assert.Equal(scene, Host.SceneName());
+	}
+
+	[Theory]
+	[InlineData("OnClickLevel", "LevelScene")]
+	[InlineData("OnClickPixelArt", "ModeScene")]
+	[InlineData("OnClickMain", "MainScene")]
+	public void TheClearPopupsOtherButtonsLeaveForTheirScene(string button, string scene)
+	{
+		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Solve();
+		Run("tap " + button, "wait 1");
+		Assert.Equal(scene, Host.SceneName());
+	}
+
+	[Fact]
+	public void TheFirstArtLevelShowsTheTutorialOncePerInstall()
+	{
+		Start();
+		Run("tap OnClickPlay");
+		Assert.True(Find<PlaySceneHandler>().tutorial.activeSelf);
+		Assert.True(Part("boxHintRoot0").gameObject.activeSelf);
+		Play("novice_art", 0, GAME_MODE.ART);
+		Assert.False(Find<PlaySceneHandler>().tutorial.activeSelf);
+	}
+}
