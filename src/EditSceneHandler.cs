@@ -15,6 +15,12 @@ public class EditSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
 	void Update()
 	{
+		// A package name typed into the conditions loads that package for the level buttons.
+		if (conditions.packageName != conditions.prevPackageName)
+		{
+			conditions.prevPackageName = conditions.packageName;
+			LoadPackage(conditions.packageName);
+		}
 	}
 
 	private void LoadPackage(string packageName)

@@ -23,7 +23,7 @@ public class EditorTests : GameTest
 		Run("tap OnClickEdit", "set conditions packageName pkg");
 		if (!draw) return;
 		Run("tap OnClickEdit");
-		// With no package read yet, the toggle's OnClickLoadLevelDraw(levelIndex) throws after the view has switched.
+		// The toggle's OnClickLoadLevelDraw(levelIndex) throws on the new, empty package after the view has switched.
 		Player.Errors.Clear();
 	}
 
@@ -54,6 +54,16 @@ public class EditorTests : GameTest
 		Assert.All(r, p => Assert.True(p.Item2 < l.height));
 		Assert.Equal(r.Count, r.Select(p => (p.Item1, p.Item2)).Distinct().Count());
 		return r.OrderBy(p => p.Item1).ThenBy(p => p.Item2).ToList();
+	}
+
+	[Fact]
+	public void APackageNameTypedInLoadsThatPackageForTheLevelButtons()
+	{
+		OpenEditor();
+		Run("set conditions packageName Classic_novice", "tap LoadLevel conditions 3");
+		Assert.Equal("Level - 3", Title());
+		Assert.Equal(12, Find<EditLevelConditions>().levelLength);
+		Assert.Empty(Player.Errors);
 	}
 
 	[Fact]
