@@ -10,14 +10,11 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
+		/// <summary>A fresh placeholder GameObject for the prefab (the game asks for GameObjects only).</summary>
 		public static T Load<T>(string path) where T : Object
 		{
-			if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object)) return (T)(Object)Placeholder(path);
-			if (typeof(Component).IsAssignableFrom(typeof(T))) return (T)(Object)Placeholder(path).Find(typeof(T));
-			if (typeof(Texture).IsAssignableFrom(typeof(T))) return (T)(Object)new Texture2D(1, 1) { name = path };
-			return null;
+			return (T)(Object)Placeholder(path);
 		}
-		public static Object Load(string path) { return Placeholder(path); }
 
 		/// <summary>Builds the placeholder; Awake/OnEnable run once every field is set, as after Instantiate.</summary>
 		public static GameObject Placeholder(string path)
