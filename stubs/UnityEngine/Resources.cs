@@ -120,7 +120,7 @@ namespace UnityEngine
 			var levels = new List<FieldInfo[]>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				levels.Insert(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsNotSerialized).ToArray());
+					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly).ToArray());
 			return levels.SelectMany(x => x).ToList();
 		}
 
