@@ -17,7 +17,7 @@ public class Host
 	public const float Dt = 1f / 30f;
 	/// <summary>Frames run after a tap, key or drag, so the game can react (a third of a second).</summary>
 	public int SettleFrames = 10;
-	/// <summary>Frames a drag spends moving (at least 0.3 s; the puzzle takes a press under 0.2 s for a tap).</summary>
+	/// <summary>Frames a drag spends moving (0.4 s; the puzzle takes a press under 0.2 s for a tap).</summary>
 	public int DragFrames = 12;
 	public readonly TextWriter Out;
 

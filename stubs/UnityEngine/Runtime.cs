@@ -70,7 +70,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { Player.LoadScene(name); return new AsyncOperation(); }
 		public static void LoadLevel(string name) { Player.LoadScene(name); }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; set; } = Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANG"), out SystemLanguage language) && Enum.IsDefined(language) ? language : SystemLanguage.English;
 		public static string dataPath { get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets"); } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
