@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the pooled items; LanvoTec keeps the state.
+/// Base of the pooled items.
 /// </summary>
 public class BMRecycler : MonoBehaviour
 {
-	[HideInInspector]
-	public RECYCLE_STATE recycleState;
 }

@@ -44,7 +44,7 @@ public static class DataContainer<T> where T : class
 	/// </summary>
 	public static void SetPostfix(string value)
 	{
-		postfix = value ?? string.Empty;
+		postfix = value;
 	}
 
 	public static void Reload()

@@ -38,12 +38,6 @@ public static class LanvoTec
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
 		go.SetActive(true);
-
-		BMRecycler recycler = go.GetComponent<BMRecycler>();
-		if(recycler != null)
-		{
-			recycler.recycleState = RECYCLE_STATE.OCCUPIED;
-		}
 		return go.GetComponent<T>();
 	}
 
@@ -62,11 +56,6 @@ public static class LanvoTec
 
 		go.SetActive(false);
 		go.transform.parent = store.transform;
-		BMRecycler recycler = go.GetComponent<BMRecycler>();
-		if(recycler != null)
-		{
-			recycler.recycleState = RECYCLE_STATE.ABANDONED;
-		}
 
 		List<GameObject> list;
 		if(!abandoned.TryGetValue(go.name, out list))
@@ -86,5 +75,8 @@ public static class LanvoTec
 /// </summary>
 public static class BMPool
 {
-	public static void Abandon(GameObject go) { LanvoTec.Abandon(go); }
+	public static void Abandon(GameObject go)
+	{
+		LanvoTec.Abandon(go);
+	}
 }

@@ -26,20 +26,7 @@ public class tk2dUIScrollPage : MonoBehaviour
 	public int PageCount
 	{
 		get { return pageCount; }
-		set
-		{
-			pageCount = value;
-			// Pages past the new count give their slots back to the pool.
-			while (pages.Count > pageCount)
-			{
-				int last = pages.Count - 1;
-				for (int i = 0; i < slots[last].Count; i++)
-					LanvoTec.Abandon(slots[last][i].gameObject);
-				Destroy(pages[last]);
-				pages.RemoveAt(last);
-				slots.RemoveAt(last);
-			}
-		}
+		set { pageCount = value; }
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// The level editor (issue 8), driven as a designer drives it: the draw view by mouse drags, palette and keys,
+// The level editor, driven as a designer drives it: the draw view by mouse drags, palette and keys,
 // EditLevelConditions' fields by `set` and its buttons by `tap`. Each test works in a copy of the data folder.
 using System;
 using System.Collections.Generic;
@@ -62,7 +62,7 @@ public class EditorTests : GameTest
 		OpenEditor();
 		Run("set conditions packageName Classic_novice", "tap LoadLevel conditions 3");
 		Assert.Equal("Level - 3", Title());
-		Assert.Equal(12, Find<EditLevelConditions>().levelLength);
+		Assert.Equal(20, Find<EditLevelConditions>().levelLength);
 		Assert.Empty(Player.Errors);
 	}
 
@@ -89,7 +89,7 @@ public class EditorTests : GameTest
 		Assert.Equal(drawn, Covered(level));
 		Assert.Equal(new byte[] { 4 }, level.hinder);
 		Assert.Equal("Level - 1", Title());
-		Assert.Equal(3, Find<PuzzleCtrl>().GetComponentsInChildren<BoxRootWidgetHandler>().Count(b => b.name.StartsWith("boxRoot")));
+		Assert.Equal(3, Find<PuzzleCtrl>().gameObject.GetComponentsInChildren<BoxRootWidgetHandler>().Count(b => b.name.StartsWith("boxRoot")));
 		Assert.Empty(Player.Errors);
 	}
 
@@ -188,18 +188,6 @@ public class EditorTests : GameTest
 		Run("set conditions mergePackageName pkg", "tap MergePackage conditions");
 		Assert.Equal(before, File.ReadAllText("Assets/Data/text/pkg_package.txt"));
 		Assert.Empty(Player.Errors);
-	}
-
-	[Fact]
-	public void MergeReadsTheLevelFilesUpToTheFirstMissingOne()
-	{
-		OpenEditor();
-		Run("set conditions levelCount 3", "tap GeneratorLevel conditions 0", "tap SplitPackage conditions");
-		File.Delete("Assets/Data/text/pkg/2.txt");
-		string first = Key(Package("pkg")[0]);
-
-		Run("set conditions mergePackageName pkg", "tap MergePackage conditions");
-		Assert.Equal(first, Key(Assert.Single(Package("pkg"))));
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public class FrameworkTests : GameTest
 		var results = new List<string>();
 		Scene.QueuePopup("QuitPopup", "Sure?", r => results.Add("quit:" + r));
 		Scene.QueuePopup("SettingPopup", null, r => results.Add("setting:" + (r ?? "null")));
-		Assert.Equal(new[] { "QuitPopup" }, Scene.OpenPopups());
+		Assert.Equal("QuitPopup", Scene.CurrentPopup().name);
 
 		Run("tap OnClickKeep");
 		Assert.Equal(new[] { "quit:False" }, results);

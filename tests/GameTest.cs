@@ -60,6 +60,32 @@ public abstract class GameTest : IDisposable
 	protected static Data.Root Root { get { return DataContainer<Data.Root>.Data; } }
 	protected static T Find<T>() where T : Component { return Player.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy); }
 
+	protected static PuzzleCtrl Puzzle { get { return Find<PuzzleCtrl>(); } }
+	protected static BoxRootWidgetHandler Part(string name) { return Puzzle.gameObject.GetComponentsInChildren<BoxRootWidgetHandler>(true).Single(b => b.name == name); }
+	protected static Vector3 ScreenOf(Component c) { return Camera.main.WorldToScreenPoint(c.transform.position); }
+
+	/// <summary>Drags piece i from where it lies onto its hint copy's place. PuzzleCtrl.OnMouseDown lifts the piece
+	/// off the finger at full size (centred over it, its bottom 1 unit above; in spin mode by the code's own cos/sin
+	/// offsets, turned with the board), so the release point is the hint's place less that lift.</summary>
+	protected void DragOnto(int i)
+	{
+		BoxRootWidgetHandler piece = Part("boxRoot" + i);
+		Bounds b = Puzzle.GetBound(piece);
+		float k = piece.transform.localScale.x;
+		Vector3 min = (b.min - piece.transform.position) / k, mid = (b.center - piece.transform.position) / k;
+		float a = Puzzle.transform.eulerAngles.z * Mathf.Deg2Rad;
+		Vector3 bound = a == 0 ? new Vector3(mid.x, min.y - 1) : new Vector3(-(min.x + Mathf.Cos(-45f)), min.y + 1 + Mathf.Sin(-45f));
+		var off = new Vector3(bound.x * Mathf.Cos(a) - bound.y * Mathf.Sin(a), bound.x * Mathf.Sin(a) + bound.y * Mathf.Cos(a));
+		Vector3 from = ScreenOf(piece), to = Camera.main.WorldToScreenPoint(Part("boxHintRoot" + i).transform.position + off);
+		Host.Drag(from.x, from.y, to.x, to.y);
+	}
+
+	protected void Solve()
+	{
+		for (int i = 0; i < Root.currentLevel.level.Length; i++) DragOnto(i);
+		Host.Wait(2.5f);
+	}
+
 	public virtual void Dispose()
 	{
 		Directory.SetCurrentDirectory(Repo);

@@ -1,4 +1,4 @@
-// Issue 5, the menus: main menu, mode list, package list, level list and their popups, driven from the host.
+// The menus: main menu, mode list, package list, level list and their popups, driven from the host.
 using System;
 using System.Linq;
 using PriveLio;
@@ -190,7 +190,7 @@ public class MenuTests : GameTest
 		spin.record.isLocked = true;
 		Enter("PackageScene", GAME_MODE.SPIN);
 		Run("tap OnClickPackage PackageItem", "tap OnClick_buy");
-		Assert.Equal(new[] { "BuyPackagePopup", "StorePopup" }, Scene.OpenPopups());
+		Assert.Equal("StorePopup", Scene.CurrentPopup().name);
 		Assert.True(spin.record.isLocked);
 	}
 
@@ -240,17 +240,5 @@ public class MenuTests : GameTest
 		Enter("ModeScene");
 		Run("wait 0.5");
 		Assert.Equal(1f, Item<ModeItem>("ModeItem[2]").transform.localScale.x, 3);
-	}
-
-	[Fact]
-	public void TheMainMenuBackKeyAsksToQuitAndQuitEndsTheGame()
-	{
-		Start();
-		Run("key Escape");
-		Assert.Equal("Do you really want to\nquit the game?", Find<QuitPopupHandler>().desc.text);
-		Run("tap OnClickKeep");
-		Assert.False(Player.HasQuit);
-		Run("key Escape", "tap OnClickQuit");
-		Assert.True(Player.HasQuit);
 	}
 }

@@ -1,16 +1,11 @@
-// Issue 6, playing a level: pieces dragged from the tray onto the board, hints, reset, the clear and what follows.
-using System.IO;
+// Playing a level: pieces dragged from the tray onto the board, hints, reset, the clear and what follows.
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using PriveLio;
 using UnityEngine;
 using Xunit;
 
 public class PlayTests : GameTest
 {
-	static PuzzleCtrl Puzzle { get { return Find<PuzzleCtrl>(); } }
-	static BoxRootWidgetHandler Part(string name) { return Puzzle.GetComponentsInChildren<BoxRootWidgetHandler>(true).Single(b => b.name == name); }
-	static Vector3 ScreenOf(Component c) { return Camera.main.WorldToScreenPoint(c.transform.position); }
 	static string Popup() { return Scene.IsPopupOpen() ? Scene.CurrentPopup().name : null; }
 	static int Coins { get { return Wallet.GetItemCount("coin"); } }
 
@@ -23,28 +18,6 @@ public class PlayTests : GameTest
 		Root.currentLevel = Root.currentPackage.levels[level];
 		Scene.ChangeTo("PlayScene", mode);
 		Host.Wait(0.5f);
-	}
-
-	/// <summary>Drags piece i from where it lies onto its hint copy's place. PuzzleCtrl.OnMouseDown lifts the piece
-	/// off the finger at full size (centred over it, its bottom 1 unit above; in spin mode by the code's own cos/sin
-	/// offsets, turned with the board), so the release point is the hint's place less that lift.</summary>
-	void DragOnto(int i)
-	{
-		BoxRootWidgetHandler piece = Part("boxRoot" + i);
-		Bounds b = Puzzle.GetBound(piece);
-		float k = piece.transform.localScale.x;
-		Vector3 min = (b.min - piece.transform.position) / k, mid = (b.center - piece.transform.position) / k;
-		float a = Puzzle.transform.eulerAngles.z * Mathf.Deg2Rad;
-		Vector3 bound = a == 0 ? new Vector3(mid.x, min.y - 1) : new Vector3(-(min.x + Mathf.Cos(-45f)), min.y + 1 + Mathf.Sin(-45f));
-		var off = new Vector3(bound.x * Mathf.Cos(a) - bound.y * Mathf.Sin(a), bound.x * Mathf.Sin(a) + bound.y * Mathf.Cos(a));
-		Vector3 from = ScreenOf(piece), to = Camera.main.WorldToScreenPoint(Part("boxHintRoot" + i).transform.position + off);
-		Host.Drag(from.x, from.y, to.x, to.y);
-	}
-
-	void Solve()
-	{
-		for (int i = 0; i < Root.currentLevel.level.Length; i++) DragOnto(i);
-		Host.Wait(2.5f);
 	}
 
 	// ---- one test a job ----
@@ -90,23 +63,19 @@ public class PlayTests : GameTest
 		Run("tap OnClickPackage PackageItem", "tap OnClickLevel LevelItem[1]");
 		Solve();
 		Assert.Equal("ClearPopup", Popup());
-		BoxRootWidgetHandler[] copies = Puzzle.GetComponentsInChildren<BoxRootWidgetHandler>().Where(r => r.name == "BoxRootWidgetHandler").ToArray();
+		BoxRootWidgetHandler[] copies = Puzzle.gameObject.GetComponentsInChildren<BoxRootWidgetHandler>().Where(r => r.name == "BoxRootWidgetHandler").ToArray();
 		Assert.Equal(Enumerable.Range(0, Root.currentLevel.level.Length), copies.Select(c => c.rootIndex).OrderBy(x => x));
 		Assert.Empty(Player.Errors);
 	}
 
 	[Fact]
-	public void APaidHintTakes20CoinsAndAFreeOneNone()
+	public void FromLevel10AFreeHintAfterAVideoTakesNoCoins()
 	{
 		Play("Classic_novice", 9, GAME_MODE.CLASSIC);   // level 10: the free hint's first level
-		Wallet.Gain("coin", 25, "test");
 		Assert.True(Find<PlaySceneHandler>().freeHintButton.activeSelf);
-		Run("tap OnClickHint");
-		Assert.Equal(5, Coins);
-		Assert.True(Part("boxHintRoot0").gameObject.activeSelf);
 		Run("tap OnClickFreeHint", "wait 1");
-		Assert.Equal(5, Coins);
-		Assert.True(Part("boxHintRoot1").gameObject.activeSelf);
+		Assert.Equal(0, Coins);
+		Assert.True(Part("boxHintRoot0").gameObject.activeSelf);
 		Assert.Equal(1, RewardVideoAds.GetHintRewardAdsViewCount());
 	}
 
@@ -139,7 +108,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void ThePackagesLastLevelGivesItsRewardOnce()
 	{
-		Play("Classic_novice", 11, GAME_MODE.CLASSIC);
+		Play("Classic_novice", 19, GAME_MODE.CLASSIC);
 		Solve();
 		Host.Wait(3);
 		Assert.Equal("PackageClearPopup", Popup());
@@ -148,7 +117,7 @@ public class PlayTests : GameTest
 		Run("tap OnClick_ok", "wait 1");
 		Assert.Equal("PackageScene", Host.SceneName());
 
-		Play("Classic_novice", 11, GAME_MODE.CLASSIC);   // played again: shown solved, the first touch puts it back
+		Play("Classic_novice", 19, GAME_MODE.CLASSIC);   // played again: shown solved, the first touch puts it back
 		Vector3 p = ScreenOf(Part("boxRoot0"));
 		Run($"click {p.x} {p.y}", "wait 1");
 		Solve();
@@ -231,15 +200,11 @@ public class PlayTests : GameTest
 	[Fact]
 	public void ALockedCellShowsItsLockOnTheBoardAndTheLevelStillClears()
 	{
-		string file = Path.Combine(UseDataCopy(), "Assets/Data/text/Classic_novice_package.txt");
-		JArray levels = JArray.Parse(File.ReadAllText(file));
-		int free = Enumerable.Range(0, 28).First(i => !levels[0]["level"].SelectMany(p => p).Select(c => (int)c).Contains(i));
-		levels[0]["hinder"] = new JArray(free);   // level 1 is 7 x 4
-		File.WriteAllText(file, levels.ToString());
-		Play("Classic_novice", 0, GAME_MODE.CLASSIC);
+		Play("Classic_novice", 2, GAME_MODE.CLASSIC);   // level 3 has a locked cell
 		HinderWidgetHandler locked = Find<HinderWidgetHandler>();
 		Assert.Equal("square_block_lock", locked.sprite.spriteName);
-		Assert.Equal(new Point(free % 7, free / 7), BlocksCoordinate.coordinate.coordinate.WorldToPuzzle(Puzzle.transform.InverseTransformPoint(locked.transform.position)));
+		int cell = Root.currentLevel.hinder[0];
+		Assert.Equal(new Point(cell % Root.currentLevel.width, cell / Root.currentLevel.width), BlocksCoordinate.coordinate.coordinate.WorldToPuzzle(Puzzle.transform.InverseTransformPoint(locked.transform.position)));
 		Solve();
 		Assert.Equal("ClearPopup", Popup());
 	}

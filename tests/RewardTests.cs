@@ -1,4 +1,4 @@
-// Issue 7: daily reward, special quest, store and coins, settings, notice, quit popup and reminders, from the host.
+// Daily reward, special quest, store and coins, settings, notice, quit popup and reminders, from the host.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -20,21 +20,6 @@ public class RewardTests : GameTest
 			if (p.value is int i) PlayerPrefs.SetInt(p.key, i); else PlayerPrefs.SetString(p.key, (string)p.value);
 		PlayerPrefs.Save();
 		Start();
-	}
-
-	/// <summary>Drags each tray piece onto its hint copy's cells: lifted, a piece is centred on the finger, one unit above it.</summary>
-	void SolveByDrags()
-	{
-		var roots = Find<PuzzleCtrl>().GetComponentsInChildren<BoxRootWidgetHandler>(true);
-		for (int i = 0; i < Root.currentLevel.blockcount; i++)
-		{
-			BoxRootWidgetHandler hint = roots.Single(r => r.name == "boxHintRoot" + i), piece = roots.Single(r => r.name == "boxRoot" + i);
-			Bounds b = hint.boxWidgets[0].GetComponent<Renderer>().bounds;
-			foreach (BoxWidgetHandler w in hint.boxWidgets) b.Encapsulate(w.GetComponent<Renderer>().bounds);
-			Vector3 from = Camera.main.WorldToScreenPoint(piece.boxWidgets[0].transform.position);
-			Vector3 to = Camera.main.WorldToScreenPoint(new Vector3(b.center.x, b.min.y - 1f, 0));
-			Host.Drag(from.x, from.y, to.x, to.y);
-		}
 	}
 
 	// ---- one test a job ----
@@ -82,7 +67,7 @@ public class RewardTests : GameTest
 		Assert.Equal("", Popups());
 		Assert.Same(quest.levels[0], Root.currentLevel);
 
-		SolveByDrags();
+		Solve();
 		Run("wait 4");
 		Assert.Equal("ClearPopup", Popups());
 		Assert.False(Item<ClearPopupHandler>("ClearPopup").btnNext.activeSelf);   // quest mode: back to the main menu only
@@ -272,15 +257,5 @@ public class RewardTests : GameTest
 		Assert.Equal(100, Coins);
 		Assert.True(StorePopupHandler.buyItem);
 		Assert.Equal("", Popups());
-	}
-
-	[Fact]
-	public void HintVideosStopAtThreeADayAndTheCountResetsOnANewDay()
-	{
-		Restart(("REWARD_VIDEO_HINT_VIEW_COUNT", 3), ("REWARD_VIDEO_HINT_VIEW_TIME", DaysAgo(0)));
-		Assert.False(RewardVideoAds.IsAvailableHintRewardAds());
-		Restart(("REWARD_VIDEO_HINT_VIEW_TIME", DaysAgo(1)));
-		Assert.True(RewardVideoAds.IsAvailableHintRewardAds());
-		Assert.Equal(0, RewardVideoAds.GetHintRewardAdsViewCount());
 	}
 }

@@ -40,7 +40,11 @@ namespace Data
 
 		string ContextKey()
 		{
-			string set = postfix ?? DataContainer<Root>.GetPostfix();
+			string set = postfix;
+			if(set == null)
+			{
+				set = DataContainer<Root>.GetPostfix();
+			}
 			return "Data." + (set.Length > 0 ? set + "." : string.Empty) + ContextId();
 		}
 	}

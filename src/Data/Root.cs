@@ -41,7 +41,7 @@ namespace Data
 		{
 			try
 			{
-				package.levels = JsonReader.Deserialize<Level[]>(JsonFileSystem.Read(package.name + "_package")) ?? new Level[0];
+				package.levels = JsonReader.Deserialize<Level[]>(JsonFileSystem.Read(package.name + "_package"));
 			}
 			catch(FileNotFoundException e)
 			{

@@ -141,8 +141,6 @@ namespace Holoville.HOTween
             this.duration = Math.Max(0f, duration);
             ease = p.ease;
             loops = p.loops;
-            id = p.id;
-            onComplete = p.onComplete;
             foreach (KeyValuePair<string, object> kv in p.props)
             {
                 Type type = target.GetType();
@@ -288,15 +286,11 @@ namespace Holoville.HOTween
         internal readonly List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
         internal EaseType ease = EaseType.EaseOutQuad;
         internal int loops = 1;
-        internal object id;
-        internal Action onComplete;
 
         public TweenParms Prop(string name, object endValue) { props.Add(new KeyValuePair<string, object>(name, endValue)); return this; }
         public TweenParms Ease(EaseType e) { ease = e; return this; }
         /// <summary>-1 repeats forever (each loop restarts from the start value).</summary>
         public TweenParms Loops(int n) { loops = n; return this; }
-        public TweenParms Id(object value) { id = value; return this; }
-        public TweenParms OnComplete(Action callback) { onComplete = callback; return this; }
     }
 
     public class SequenceParms

@@ -65,7 +65,6 @@ namespace JsonFx.Json
 			public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type t, object existing, JsonSerializer s)
 			{
 				if (reader.TokenType == JsonToken.Null) return null;
-				if (reader.TokenType == JsonToken.String) return Convert.FromBase64String((string)reader.Value);
 				List<byte> bytes = new List<byte>();
 				while (reader.Read() && reader.TokenType != JsonToken.EndArray)
 					bytes.Add(Convert.ToByte(reader.Value));

@@ -71,9 +71,6 @@ namespace PriveLio.Store
 		/// <summary>Test hook: the answer of the next AskForBuy.</summary>
 		public static void AnswerNextPurchase(bool paid) { nextAnswer = paid; }
 
-		/// <summary>Test hook: make the player rich (ads free) or not.</summary>
-		public static void SetRich(bool rich) { IsRich = rich; }
-
 		internal static void Reset() { nextAnswer = null; IsRich = false; StorePageOpened = 0; }
 
 		static List<ShopItem> Load()

@@ -8,11 +8,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float orthographicSize = 5f, nearClipPlane = 0.3f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main
@@ -69,12 +66,6 @@ namespace UnityEngine
 						if (c is BoxCollider b && b.enabled && !b.destroyed && Hit(b, ray, maxDistance, out RaycastHit h)) hits.Add(h);
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity)
-		{
-			RaycastHit[] all = RaycastAll(ray, maxDistance);
-			hit = all.FirstOrDefault();
-			return all.Length > 0;
-		}
 
 		static bool Hit(BoxCollider b, Ray r, float max, out RaycastHit hit)
 		{
@@ -123,8 +114,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
-		public int sortingOrder;
 		Material shared;
 		bool own;
 		public Material sharedMaterial { get { return shared ?? (shared = new Material()); } set { shared = value; own = false; } }
@@ -149,17 +138,11 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float startSize = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 	}
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
-		/// <summary>Stand-in only: the state last asked for by Play.</summary>
-		public string CurrentState { get; private set; }
-		public void Play(string stateName) { CurrentState = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime = 0f) { CurrentState = stateName; }
+		public void Play(string stateName) { }
 	}
 }

@@ -23,23 +23,10 @@ namespace UnityEngine
 
 		/// <summary>Destroys at the end of the current frame (Unity's timing).</summary>
 		public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Player.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (!ReferenceEquals(g, null)) g.transform.root.gameObject.keep = true;
-		}
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var r = new List<T>();
-			foreach (GameObject g in Player.objects)
-				if (!g.destroyed && g.activeInHierarchy)
-				{
-					if (g is T t) r.Add(t);
-					foreach (Component c in g.comps) if (c is T ct && !c.destroyed) r.Add(ct);
-				}
-			return r.ToArray();
 		}
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -57,15 +44,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.CompareTag(tag); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
 	}
 
 	public class Behaviour : Component
@@ -73,20 +52,13 @@ namespace UnityEngine
 		bool en = true;
 		internal bool awoken, on, started;
 		public bool enabled { get { return en; } set { if (en == value) return; en = value; Player.Refresh(this); } }
-		public bool isActiveAndEnabled { get { return on; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.Inv { b = this, m = methodName, at = Time.timeD + time }); }
-		public void CancelInvoke() { Player.invokes.RemoveAll(i => i.b == this); }
-		public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.b == this && i.m == methodName); }
-		public bool IsInvoking(string methodName) { return Player.invokes.Any(i => i.b == this && i.m == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class GameObject : Object
@@ -109,7 +81,6 @@ namespace UnityEngine
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tg; } set { tg = value ?? "Untagged"; } }
-		public int layer;
 		public bool CompareTag(string tag) { return tg == tag; }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && !destroyed && (tr.p == null || tr.p.go.activeInHierarchy); } }
@@ -120,8 +91,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform)) return tr;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && Find(t) == null) AddComponent(t);
+				if (rc.m_Type0 != null && Find(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
@@ -159,29 +129,6 @@ namespace UnityEngine
 			r.AddRange(g.GetComponents<T>());
 			foreach (Transform k in g.tr.kids) Collect(k.go, inactive, r);
 		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Player.SendMessage(this, methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Player.SendMessage(this, methodName, null, options); }
-
-		/// <summary>Finds an active object by name, or by path "a/b/c" ("/a/b" for a root).</summary>
-		public static GameObject Find(string name)
-		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject g in Player.objects)
-					if (g.tr.p == null && g.name == parts[0] && g.activeInHierarchy)
-					{
-						Transform t = g.tr.FindChild(parts[1], false);
-						if (t != null && t.go.activeInHierarchy) return t.go;
-					}
-				return null;
-			}
-			return Player.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
-		public static GameObject FindWithTag(string tag) { return Player.objects.FirstOrDefault(g => g.tg == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.objects.Where(g => g.tg == tag && g.activeInHierarchy).ToArray(); }
 	}
 
 	/// <summary>A real hierarchy: each transform is a 2D affine map (rotation about z and x/y scale, mirrored
@@ -247,8 +194,6 @@ namespace UnityEngine
 			get { M m = World(); return new Vector3((float)m.tx, (float)m.ty, (float)m.tz); }
 			set { lp = p == null ? value : p.InverseTransformPoint(value); }
 		}
-		public Vector3 lossyScale { get { M m = World(); CosSin(-WorldEuler().z, out double c, out double s); return new Vector3((float)(c * m.a - s * m.c), (float)(s * m.b + c * m.d), (float)m.sz); } }
-		public Vector3 TransformPoint(Vector3 v) { return World().Apply(v); }
 		public Vector3 InverseTransformPoint(Vector3 v)
 		{
 			M m = World();
@@ -257,7 +202,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return p; } set { SetParent(value, true); } }
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(parent, p)) return;
@@ -313,12 +257,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitUntil : YieldInstruction
-	{
-		internal Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-	}
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -327,25 +265,17 @@ namespace UnityEngine
 		internal double until;
 		internal int frame;
 		internal Coroutine wait;
-		internal Func<bool> waitUntil;
 		internal bool done;
 	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public bool allowSceneActivation = true;
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

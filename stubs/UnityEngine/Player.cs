@@ -1,12 +1,11 @@
 // Stand-in for the Unity player loop (stand-in-only API): scenes, frames, the lifecycle calls found by
 // reflection (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause/Quit),
-// SendMessage, Invoke, coroutines and Destroy at the end of the frame.
+// Invoke, coroutines and Destroy at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -25,17 +24,11 @@ namespace UnityEngine
 
 		/// <summary>The build's Unity scenes: name -> builds its objects (the host fills it).</summary>
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-		/// <summary>The Unity scene loaded last, and every load in order.</summary>
-		public static string LoadedScene { get; private set; }
+		/// <summary>Every Unity scene load, in order.</summary>
 		public static readonly List<string> SceneHistory = new List<string>();
 		public static bool HasQuit { get; private set; }
-		public static bool Paused { get; private set; }
-		/// <summary>Exceptions thrown by scripts (logged and swallowed, as Unity does), and missing SendMessage receivers.</summary>
+		/// <summary>Exceptions thrown by scripts (logged and swallowed, as Unity does).</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
-		/// <summary>When true, script exceptions are rethrown instead of logged.</summary>
-		public static bool Strict;
-		/// <summary>Raised first thing in Reset, so other stand-ins and tests can drop their static state.</summary>
-		public static event Action Resetting;
 		/// <summary>Every live GameObject, in creation order (a copy).</summary>
 		public static List<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
 
@@ -43,12 +36,11 @@ namespace UnityEngine
 		/// coroutines, tweens and audio cleared, Random reseeded.</summary>
 		public static void Reset()
 		{
-			Resetting?.Invoke();
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.comps) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear(); built.Clear();
-			building = 0; inFrame = loading = false; pendingScene = null; LoadedScene = null; SceneHistory.Clear();
-			HasQuit = false; Paused = false; Errors.Clear();
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Random.InitState(0); Handheld.Reset();
+			building = 0; inFrame = loading = false; pendingScene = null; SceneHistory.Clear();
+			HasQuit = false; Errors.Clear();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Random.InitState(0);
 			Holoville.HOTween.HOTween.Clear();
 			AudioDevice.Clear();
 		}
@@ -76,7 +68,6 @@ namespace UnityEngine
 					if (c.done) continue;
 					if (c.owner.destroyed) { c.done = true; continue; }
 					if (c.frame >= Time.frameCount || (c.wait != null && !c.wait.done) || c.until > Time.timeD + 1e-6) continue;
-					if (c.waitUntil != null && !Try(c.waitUntil)) continue;
 					Advance(c);
 				}
 				routines.RemoveAll(c => c.done);
@@ -99,7 +90,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to all.</summary>
-		public static void Pause(bool paused) { Paused = paused; Broadcast("OnApplicationPause", paused); }
+		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
 		/// <summary>OnApplicationQuit to all, PlayerPrefs saved; no frames run after it.</summary>
 		public static void Quit()
@@ -129,7 +120,6 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray())
 				if (!g.destroyed && g.transform.p == null && !g.keep) Kill(g);
 			Purge();
-			LoadedScene = name;
 			SceneHistory.Add(name);
 			loading = true;
 			try { Build(Scenes[name]); } finally { loading = false; }
@@ -262,38 +252,7 @@ namespace UnityEngine
 		internal static void Report(Exception e, string where)
 		{
 			Errors.Add(e);
-			if (Strict) ExceptionDispatchInfo.Capture(e).Throw();
 			Debug.LogError("[exception] " + where + ": " + e);
-		}
-		static bool Try(Func<bool> f) { try { return f(); } catch (Exception e) { Report(e, "WaitUntil"); return true; } }
-
-		internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options)
-		{
-			bool found = false;
-			if (g.activeInHierarchy)
-				foreach (Component c in g.comps.ToArray())
-				{
-					if (!(c is MonoBehaviour b) || c.destroyed) continue;
-					MethodInfo m = value != null ? Method(b.GetType(), name, 1) : null;
-					if (m != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value)) m = null;
-					object[] args = m != null ? new[] { value } : new object[0];
-					if (m == null) m = Method(b.GetType(), name, 0);
-					if (m == null && (m = Method(b.GetType(), name, 1)) != null)
-					{
-						Type pt = m.GetParameters()[0].ParameterType;
-						args = new[] { pt.IsValueType ? Activator.CreateInstance(pt) : null };
-					}
-					if (m == null) continue;
-					found = true;
-					Invoke(b, m, args);
-				}
-			if (!found && options == SendMessageOptions.RequireReceiver)
-			{
-				var e = new MissingMethodException("SendMessage " + name + " has no receiver! (on " + g.name + ")");
-				Errors.Add(e);
-				if (Strict) throw e;
-				Debug.LogError(e.Message);
-			}
 		}
 
 		// ---- coroutines ----
@@ -318,7 +277,7 @@ namespace UnityEngine
 		}
 		static void Advance(Coroutine c)
 		{
-			c.wait = null; c.until = 0; c.waitUntil = null;
+			c.wait = null; c.until = 0;
 			while (!c.done)
 			{
 				if (c.stack.Count == 0) { c.done = true; return; }
@@ -332,7 +291,6 @@ namespace UnityEngine
 				if (y is IEnumerator inner) { c.stack.Push(inner); continue; }
 				if (y is Coroutine other) { if (other.done) continue; c.wait = other; }
 				else if (y is WaitForSeconds w) c.until = Time.timeD + w.seconds;
-				else if (y is WaitUntil u) { c.waitUntil = u.predicate; if (Try(u.predicate)) continue; }
 				c.frame = Time.frameCount;
 				return;
 			}

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources.Load of prefabs. No scene or prefab files exist here, so each call builds a
 // fresh placeholder: a GameObject named for the prefab, carrying the script of that name (X or XHandler) with its
-// null serialized fields wired the way the scenes wire them (see DESIGN.md, "The engine stand-in").
+// null serialized fields wired the way the scenes wire them (Fill below gives the rules).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,7 +114,7 @@ namespace UnityEngine
 
 		static bool IsScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly; }
 
-		/// <summary>Serialized fields (public or [SerializeField], not static/readonly/[NonSerialized]), base class first.</summary>
+		/// <summary>Serialized fields (public or [SerializeField], not static or readonly), base class first.</summary>
 		static List<FieldInfo> Fields(Type type)
 		{
 			var levels = new List<FieldInfo[]>();

@@ -12,14 +12,12 @@ namespace UnityEngine
 	{
 		internal static double timeD, realD;
 		public static float time { get { return (float)timeD; } }
-		public static float unscaledTime { get { return (float)realD; } }
 		public static float realtimeSinceStartup { get { return (float)realD; } }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt * timeScale; timeD += deltaTime; realD += dt; frameCount++; }
-		internal static void Reset() { timeD = realD = 0; deltaTime = unscaledDeltaTime = 0; timeScale = 1f; frameCount = 0; }
+		internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt; timeD += deltaTime; realD += dt; frameCount++; }
+		internal static void Reset() { timeD = realD = 0; deltaTime = unscaledDeltaTime = 0; frameCount = 0; }
 	}
 
 	public struct Touch
@@ -30,8 +28,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>A mouse-and-keyboard device whose state the host sets (SetKey, SetMouseButton, mousePosition)
-	/// between frames. Down/Up read true during the first frame after the change. There is no touch screen
-	/// (touchCount is 0); GetTouch(i) mirrors the mouse, as the editor's touch simulation does.</summary>
+	/// between frames. Down/Up read true during the first frame after the change. There is no touch screen;
+	/// GetTouch(i) mirrors the mouse, as the editor's touch simulation does.</summary>
 	public static class Input
 	{
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>();
@@ -43,9 +41,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { foreach (KeyCode k in held) if (!prev.Contains(k)) return true; return false; } }
-		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index)
 		{
 			TouchPhase ph = GetMouseButtonDown(0) ? TouchPhase.Began : GetMouseButtonUp(0) ? TouchPhase.Ended : TouchPhase.Moved;
@@ -61,43 +56,28 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 640, height = 1136;
-		public static float dpi = 326;
 	}
 
 	public static class Application
 	{
 		public static void Quit() { Player.Quit(); }
 		public static AsyncOperation LoadLevelAsync(string name) { Player.LoadScene(name); return new AsyncOperation(); }
-		public static void LoadLevel(string name) { Player.LoadScene(name); }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage { get; set; } = Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANG"), out SystemLanguage language) && Enum.IsDefined(language) ? language : SystemLanguage.English;
 		public static string dataPath { get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets"); } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static void CaptureScreenshot(string filename) { Debug.Log("[screenshot] " + filename + " not taken: nothing is rendered here"); }
 	}
 
 	public static class Handheld
 	{
-		public static bool ActivityIndicatorShown { get; private set; }
-		public static void StartActivityIndicator() { ActivityIndicatorShown = true; Debug.Log("[handheld] activity indicator on"); }
-		public static void StopActivityIndicator() { ActivityIndicatorShown = false; Debug.Log("[handheld] activity indicator off"); }
-		internal static void Reset() { ActivityIndicatorShown = false; }
+		public static void StartActivityIndicator() { Debug.Log("[handheld] activity indicator on"); }
+		public static void StopActivityIndicator() { Debug.Log("[handheld] activity indicator off"); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(Str(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Console.WriteLine("[warning] " + Str(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("[error] " + Str(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogException(Exception e) { LogError(e); }
 		static string Str(object o) { return o == null ? "Null" : o.ToString(); }
 	}
 
@@ -134,13 +114,9 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return D.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { return D.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return D.TryGetValue(key, out object v) ? v is float f ? f : v is int i ? i : defaultValue : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return D.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { D[key] = value; dirty = true; }
-		public static void SetFloat(string key, float value) { D[key] = value; dirty = true; }
 		public static void SetString(string key, string value) { D[key] = value ?? ""; dirty = true; }
-		public static void DeleteKey(string key) { dirty |= D.Remove(key); }
-		public static void DeleteAll() { D.Clear(); dirty = true; }
 		public static void Save()
 		{
 			if (data == null) return;
@@ -160,6 +136,5 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>Loads a scene of Player.Scenes at the end of the current frame (at once outside a frame).</summary>
 		public static void LoadScene(string sceneName) { Player.LoadScene(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { Player.LoadScene(sceneName); return new AsyncOperation(); }
 	}
 }
