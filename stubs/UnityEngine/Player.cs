@@ -82,11 +82,11 @@ namespace UnityEngine
 			PlayerPrefs.Flush();
 		}
 
-		/// <summary>Steps frames until that much (unscaled) time has passed.</summary>
+		/// <summary>Steps frames until that much time has passed.</summary>
 		public static void Run(float seconds, float dt = 1f / 30f)
 		{
-			double end = Time.realD + seconds - 1e-6;
-			while (Time.realD < end && !HasQuit) Step(dt);
+			double end = Time.timeD + seconds - 1e-6;
+			while (Time.timeD < end && !HasQuit) Step(dt);
 		}
 
 		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to all.</summary>

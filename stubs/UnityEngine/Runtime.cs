@@ -10,14 +10,13 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double timeD, realD;
+		internal static double timeD;
 		public static float time { get { return (float)timeD; } }
-		public static float realtimeSinceStartup { get { return (float)realD; } }
+		public static float realtimeSinceStartup { get { return (float)timeD; } }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static int frameCount { get; private set; }
-		internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt; timeD += deltaTime; realD += dt; frameCount++; }
-		internal static void Reset() { timeD = realD = 0; deltaTime = unscaledDeltaTime = 0; frameCount = 0; }
+		internal static void Advance(float dt) { deltaTime = dt; timeD += dt; frameCount++; }
+		internal static void Reset() { timeD = 0; deltaTime = 0; frameCount = 0; }
 	}
 
 	public struct Touch
