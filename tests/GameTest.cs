@@ -60,6 +60,9 @@ public abstract class GameTest : IDisposable
 	protected static Data.Root Root { get { return DataContainer<Data.Root>.Data; } }
 	protected static T Find<T>() where T : Component { return Player.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy); }
 
+	protected static T Item<T>(string path) where T : Component { return Host.FindActive(path).GetComponent<T>(); }
+	protected static int Coins { get { return PriveLio.Wallet.GetItemCount("coin"); } }
+
 	protected static PuzzleCtrl Puzzle { get { return Find<PuzzleCtrl>(); } }
 	protected static BoxRootWidgetHandler Part(string name) { return Puzzle.gameObject.GetComponentsInChildren<BoxRootWidgetHandler>(true).Single(b => b.name == name); }
 	protected static Vector3 ScreenOf(Component c) { return Camera.main.WorldToScreenPoint(c.transform.position); }

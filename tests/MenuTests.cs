@@ -7,7 +7,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	static T Item<T>(string path) where T : Component { return Host.FindActive(path).GetComponent<T>(); }
 	static LevelItem[] Slots(int page)
 	{
 		return Host.ActiveObjects().Where(g => Host.PathOf(g).StartsWith("LevelScene/pager/pages/page" + page + "/LevelItem") && g.GetComponent<LevelItem>() != null)

@@ -7,7 +7,6 @@ using Xunit;
 public class PlayTests : GameTest
 {
 	static string Popup() { return Scene.IsPopupOpen() ? Scene.CurrentPopup().name : null; }
-	static int Coins { get { return Wallet.GetItemCount("coin"); } }
 
 	/// <summary>A later run (a first Play opens the art tutorial), then the level, opened as LevelItem.OnClickLevel does.</summary>
 	void Play(string package, int level, GAME_MODE mode)

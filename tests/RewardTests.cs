@@ -8,8 +8,6 @@ using Xunit;
 
 public class RewardTests : GameTest
 {
-	static T Item<T>(string path) where T : Component { return Host.FindActive(path).GetComponent<T>(); }
-	static int Coins { get { return Wallet.GetItemCount("coin"); } }
 	static string Popups() { return string.Join(",", Host.Popups().Select(p => p.name)); }
 	static string DaysAgo(int days) { return DateTime.Now.AddDays(-days).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture); }
 
