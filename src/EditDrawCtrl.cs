@@ -55,19 +55,19 @@ public class EditDrawCtrl : MonoBehaviour {
 		if(Input.GetKey(KeyCode.Mouse0))
 		{
 			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.GetTouch(0).position;
+			mousePosition = Input.mousePosition;
 			OnMouseLeftDrag(mousePosition);
 		}
 		else if(Input.GetKey(KeyCode.Mouse1))
 		{
 			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.GetTouch(0).position;
+			mousePosition = Input.mousePosition;
 			OnMouseRightDrag(mousePosition);
 		}	
 		else if(Input.GetKey(KeyCode.Mouse2))
 		{
 			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.GetTouch(0).position;
+			mousePosition = Input.mousePosition;
 			OnMouseWhillDrag(mousePosition);
 		}
 		else if(Input.GetKey(KeyCode.LeftArrow))
@@ -92,7 +92,8 @@ public class EditDrawCtrl : MonoBehaviour {
 				UpdateColorCheck();
 			}
 		}
-        else if(Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.RightArrow))
+        // Checked on its own, so a release while a mouse button is held still counts.
+        if(Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.RightArrow))
         {
             isDownArrowKey = false;
         }
@@ -354,7 +355,8 @@ public class EditDrawCtrl : MonoBehaviour {
 		int centerW = BlocksCoordinate.coordinate.defaultCoordinate.width/2;
 		int centerH = BlocksCoordinate.coordinate.defaultCoordinate.height/2;
         SetRandomOneBoard(new Point(centerW, centerH));
-		for(int i=0; i < totalTile; i++)
+		// The centre is the first tile; the grid's cells bound the total.
+		for(int i=1; i < totalTile && editInfo.Count < BlocksCoordinate.coordinate.defaultCoordinate.width * BlocksCoordinate.coordinate.defaultCoordinate.height; i++)
 		{
 			var randomEdit = UnityEngine.Random.Range(0, editInfo.Count);
 			List<Point> neighborPoints = GetNeighborPoints(editInfo[randomEdit].point);
@@ -493,8 +495,9 @@ public class EditDrawCtrl : MonoBehaviour {
 			
 		}
 		
-		width = xMax - xMin + 1;
-		height = yMax - yMin + 1;
+		// No tiles give an empty board.
+		width = Mathf.Max(0, xMax - xMin + 1);
+		height = Mathf.Max(0, yMax - yMin + 1);
 				
 		board = new int[width][];
 		boardColor = new int[width][];

@@ -40,6 +40,7 @@ public class EditGenerator
     private int[][] board;
     private int[][] copyBoard;
     private int[][] boardColor;
+    private int[][][] fakeBlocks;
     private List<List<Point>> vacancyGroup = new List<List<Point>>();
 
     public EditGenerator()
@@ -82,6 +83,7 @@ public class EditGenerator
         isCustomBoard = _isCustomBoard;
         isSpin = _isSpin;
         isMirror = _isMirror;
+        isReverse = false;
         boardColor = _boardColor;
         artName = _artName;
 
@@ -223,6 +225,7 @@ public class EditGenerator
             return;
         }
 
+        int failNum = 0;
         for (int i = 0; i < _levelCount; ++i)
         {
             InitMaxBoard();
@@ -234,7 +237,14 @@ public class EditGenerator
             }
 
             vacancyPermitCount = 1;
-            SetRandomLevel(true);
+            // A failed attempt (a piece boxed in) is retried as in GeneratorLevel, up to 100 failures.
+            if (!SetRandomLevel(true))
+            {
+                --i;
+                if (++failNum > 100)
+                    break;
+                continue;
+            }
             // Snapshot of the full board before cropping it to the bounding box of the placed
             // pieces.
             copyBoard = Copy(board);
@@ -1299,11 +1309,11 @@ public class EditGenerator
 
         if (isFake)
         {
+            fakeBlocks = new int[fakeCount][][];
             for (int i = blockCount; i < blockCount + fakeCount; ++i)
             {
-                // Every call builds a new random fake piece, so ConvertLevel and ConvertColor each
-                // get their own and do not describe the same cells.
-                int[][] temp = MakeFakeBlock();
+                // Each fake piece is kept, so ConvertColor colours the same cells.
+                int[][] temp = fakeBlocks[i - blockCount] = MakeFakeBlock();
                 List<Point> eachBlocks = new List<Point>();
                 for (int j = 0; j < height; ++j)
                 {
@@ -1362,7 +1372,7 @@ public class EditGenerator
         {
             for (int i = blockCount; i < blockCount + fakeCount; ++i)
             {
-                int[][] temp = MakeFakeBlock();
+                int[][] temp = fakeBlocks[i - blockCount];
                 List<Point> eachBlocks = new List<Point>();
                 for (int j = 0; j < height; ++j)
                 {

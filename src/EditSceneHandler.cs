@@ -424,6 +424,10 @@ public class EditSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		generator.Delete(conditions.packageName, index - 1);
 		LoadPackage(conditions.packageName);
 
+		// With no level left there is nothing to show.
+		if (editPackage.levels.Length == 0)
+			return;
+
 		// When the last level was deleted, step back one so the selection stays in range; e.g.
 		// deleting level 5 of 5 shows level 4.
 		if (editPackage.levels.Length - 1 < index - 1)

@@ -63,11 +63,8 @@ public class LevelItem : BMRecycler
 			else
 			{
 				icon.spriteName = "icon_lock02";
+				icon.transform.localScale = Vector3.one;
 			}
-
-			// This runs after the branch above, so a locked item always ends at scale 1, even for
-			// a gift.
-			icon.transform.localScale = Vector3.one;
 
 			starIcon.SetActive( false );
 		}

@@ -245,9 +245,8 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         DateTime endDate = GetEndDate();
         TimeSpan remain = endDate - DateTime.Now;
 
-        // Only hours, minutes and seconds are tested, so a remaining time of whole days with a
-        // zero clock part ends the loop early; a negative span also ends it.
-        while (remain.Seconds > 0 || remain.Minutes > 0 || remain.Hours > 0) {
+        // The loop runs until no time is left, whole days included.
+        while (remain.TotalSeconds > 0) {
             remain = endDate - DateTime.Now;
 
             int hours = remain.Days * 24 + remain.Hours;

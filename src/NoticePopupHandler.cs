@@ -47,8 +47,8 @@ public class NoticePopupHandler : MonoBehaviour, IPopupWnd
         PlayerPrefs.SetInt("SavedNoticePopupVersion", GetVersionNumber());
     }
     /// <summary>
-    /// Joins the dotted version parts as decimal digits, e.g. "1.2.3" gives 1*100 + 2*10 + 3 = 123.
-    /// A part that is not a number throws.
+    /// Joins the dotted version parts three decimal digits each, e.g. "1.2.3" gives 1002003 and
+    /// "1.10.0" 1010000. A part that is not a number throws.
     /// </summary>
     public static int GetVersionNumber()
     {
@@ -58,7 +58,7 @@ public class NoticePopupHandler : MonoBehaviour, IPopupWnd
         {
             for (int i = 0; i < arry.Length; i++)
             {
-                versionNum += System.Convert.ToInt32(arry[i]) * (int)Mathf.Pow(10, (arry.Length - i - 1));
+                versionNum += System.Convert.ToInt32(arry[i]) * (int)Mathf.Pow(1000, (arry.Length - i - 1));
             }
         }
         return versionNum;

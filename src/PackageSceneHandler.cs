@@ -145,8 +145,8 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         } else if (starCountText.text.Length == 6) {
             starCountText.scale = Vector3.one * 0.7f;
         } else {
-            // For seven or more characters the result is negative (0.58 - 0.7 = -0.12).
-            starCountText.scale = Vector3.one * (0.58f - (starCountText.text.Length * 0.1f)); 
+            // Seven characters give 0.58, and each further one 0.1 less.
+            starCountText.scale = Vector3.one * (0.58f - ((starCountText.text.Length - 7) * 0.1f)); 
         }
     }
 

@@ -834,6 +834,7 @@ public class PuzzleCtrl : MonoBehaviour
             // mid-tween.
             if (!currentRoot.isPermitClick)
             {
+                currentBox = null;
                 currentRoot = null;
                 currentShadowRoot = null;
                 currentInitRoot = null;
@@ -1294,6 +1295,9 @@ public class PuzzleCtrl : MonoBehaviour
 	}
 
 	void SaveOrgWidgetPos() {
+		boxRootWidgetPos.Clear();
+		boxShadowRootWidgetPos.Clear();
+		boxInitRootWidgetPos.Clear();
 		for (int i = 0; i < boxRootWidgets.Count; i++) {
 			boxRootWidgetPos.Add(boxRootWidgets[i].transform.position);
 		}
@@ -1722,6 +1726,8 @@ public class PuzzleCtrl : MonoBehaviour
                 isValid = true;
                 break;
             }
+            // A piece already placed right shows nothing; only a found hint leaves isValid true.
+            isValid = false;
         }
 
 

@@ -99,20 +99,24 @@ public class EditorTests : GameTest
 		UseDataCopy();
 		// as the editor passes a drawing: board[x][y] 0 to fill, -1 outside, -2 locked; a colour for each cell
 		int[][] board = new int[4][], colors = new int[4][];
-		for (int x = 0; x < 4; x++) { board[x] = new int[5]; colors[x] = Enumerable.Repeat(x + 2, 5).ToArray(); }
+		for (int x = 0; x < 4; x++) { board[x] = new int[5]; colors[x] = Enumerable.Range(x * 5, 5).ToArray(); }
 		board[3][4] = -1;
 		board[0][4] = -2;
 
-		new EditGenerator().GeneratorLevel("drawn", 3, 5, 5, 5, 5, 4, 6, 4, 999, false, false, false, 0, true, board, colors, false, false, false);
+		new EditGenerator().GeneratorLevel("drawn", 3, 5, 5, 5, 5, 4, 6, 4, 999, false, false, true, 2, true, board, colors, false, false, false);
 
 		Data.Level[] levels = Package("drawn");
 		Assert.Equal(3, levels.Length);
-		var cells = from x in Enumerable.Range(0, 4) from y in Enumerable.Range(0, 5) where board[x][y] == 0 select (x, y, x + 2);
+		var cells = from x in Enumerable.Range(0, 4) from y in Enumerable.Range(0, 5) where board[x][y] == 0 select (x, y, x * 5 + y);
 		Assert.All(levels, l =>
 		{
 			Assert.Equal((4, 5, 4), (l.width, l.height, l.blockcount));
 			Assert.Equal(cells, Covered(l));
 			Assert.Equal(new byte[] { 16 }, l.hinder);
+			// the two fake pieces carry the colours of the cells they name
+			Assert.Equal(6, l.level.Length);
+			for (int i = 4; i < 6; i++)
+				Assert.Equal(l.level[i].Select(c => c % 4 * 5 + c / 4), l.color[i].Select(c => (int)c));
 		});
 	}
 
@@ -140,6 +144,12 @@ public class EditorTests : GameTest
 		Assert.All(levels.Skip(3), l => Assert.Equal(25, Covered(l).Count));
 		Assert.Equal("Level - 4", Title());
 		Assert.Empty(Player.Errors);
+
+		// 34 pieces of 4 to 6 cells about fill the editor's 13 x 13 grid: attempts whose last pieces are boxed in are not saved
+		new EditGenerator().RandomGeneratorLevel("crowded", 10, 4, 6, 34, false, 0, 999, false, false, false);
+		Data.Level[] crowded = Package("crowded");
+		Assert.Equal(10, crowded.Length);
+		Assert.All(crowded, l => Assert.All(l.level, p => Assert.InRange(p.Length, 4, 6)));
 	}
 
 	[Fact]
@@ -171,6 +181,9 @@ public class EditorTests : GameTest
 		AssertNumbered(levels);
 		Assert.Equal(new[] { k[2], updated, k[0] }, levels.Select(Key));
 		Assert.Equal("Level - 2", Title());
+
+		Run("tap DeleteLevel conditions 3", "tap DeleteLevel conditions 1", "tap DeleteLevel conditions 1");   // the last one left
+		Assert.Empty(Package("pkg"));
 		Assert.Empty(Player.Errors);
 	}
 
@@ -240,7 +253,7 @@ public class EditorTests : GameTest
 	{
 		OpenEditor(draw: true);
 		Run("set conditions maxBlockTile 4", "set conditions blockCount 3", "tap LoadRandomDraw conditions");
-		Assert.Equal("Tile : 13", Find<EditSceneHandler>().currentTileCount.text);   // the centre and 3 x 4 more
+		Assert.Equal("Tile : 12", Find<EditSceneHandler>().currentTileCount.text);   // room for 3 pieces of 4, the centre among them
 
 		int from = log.GetStringBuilder().Length;
 		Run("tap ClickBoardInfo");   // logs the drawn board's rows, 0 a cell, -1 none
@@ -253,9 +266,14 @@ public class EditorTests : GameTest
 			foreach (var n in new[] { (x + 1, y), (x - 1, y), (x, y + 1), (x, y - 1) })
 				if (cells.Contains(n) && reached.Add(n)) todo.Enqueue(n);
 		}
-		Assert.Equal(13, reached.Count);
+		Assert.Equal(12, reached.Count);
+		Run("set conditions isCustom true", "tap GeneratorLevel conditions 0");
+		Assert.Equal(12, Covered(Assert.Single(Package("pkg"))).Count);
 
 		Run("tap ReSet");
 		Assert.Equal("Tile : 0", Find<EditSceneHandler>().currentTileCount.text);
+		Run("set conditions blockCount 50", "tap LoadRandomDraw conditions");   // more than the 13 x 13 grid holds
+		Assert.Equal("Tile : 169", Find<EditSceneHandler>().currentTileCount.text);
+		Assert.Empty(Player.Errors);
 	}
 }

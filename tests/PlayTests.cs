@@ -52,6 +52,14 @@ public class PlayTests : GameTest
 		Assert.Equal("ClearPopup", Popup());
 		Assert.All(Puzzle.BoardInfos, c => Assert.True(c.index >= 0));
 		Assert.Empty(Player.Errors);
+
+		// the next spin level's pieces lie where a fresh start of that level puts them
+		Run("tap OnClickNext");
+		Vector3[] next = Puzzle.gameObject.GetComponentsInChildren<BoxRootWidgetHandler>().Select(r => r.transform.position).ToArray();
+		Play("spin_novice", 1, GAME_MODE.SPIN);
+		Vector3[] fresh = Puzzle.gameObject.GetComponentsInChildren<BoxRootWidgetHandler>().Select(r => r.transform.position).ToArray();
+		Assert.Equal(fresh.Length, next.Length);
+		Assert.All(fresh.Zip(next), p => Assert.True((p.First - p.Second).magnitude < 1e-3f));
 	}
 
 	[Fact]
@@ -155,6 +163,17 @@ public class PlayTests : GameTest
 		Run($"drag {s.x} {s.y} 600 200", "wait 0.5");
 		Assert.True((Part("boxRoot0").transform.position - home).magnitude < 1e-3f);
 		Assert.All(Puzzle.BoardInfos, c => Assert.Equal(-1, c.index));
+
+		// a press on the piece while it flies home takes nothing, and a later drag from empty space moves no piece
+		Host.SettleFrames = 0;
+		Run($"click {s.x} {s.y}");
+		Host.Frames(3);   // within the 0.2 s flight, once the piece is back under the finger
+		Run($"click {s.x} {s.y}");
+		Host.SettleFrames = 10;
+		Run("wait 1");
+		int lifts = AudioDevice.Played.Count(n => n == "se_blockup");
+		Run("drag 600 1000 320 600");
+		Assert.Equal(lifts, AudioDevice.Played.Count(n => n == "se_blockup"));
 	}
 
 	[Fact]

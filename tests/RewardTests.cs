@@ -154,7 +154,7 @@ public class RewardTests : GameTest
 		string before = Environment.GetEnvironmentVariable("GAME_BUNDLE_VERSION");
 		try
 		{
-			Environment.SetEnvironmentVariable("GAME_BUNDLE_VERSION", "1.2.3");
+			Environment.SetEnvironmentVariable("GAME_BUNDLE_VERSION", "1.2.10");   // a two-digit part
 			Start();
 			Assert.Equal("", Popups());
 			Environment.SetEnvironmentVariable("GAME_BUNDLE_VERSION", "1.3.0");
@@ -164,7 +164,7 @@ public class RewardTests : GameTest
 			Run("tap OnClickClose", "quit");
 			Start();
 			Assert.Equal("", Popups());
-			Assert.Equal(130, PlayerPrefs.GetInt("SavedNoticePopupVersion"));
+			Assert.Equal(1003000, PlayerPrefs.GetInt("SavedNoticePopupVersion"));
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_BUNDLE_VERSION", before); }
 	}

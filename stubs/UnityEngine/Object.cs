@@ -288,7 +288,6 @@ namespace UnityEngine
 		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
 		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum KeyCode
 	{
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,

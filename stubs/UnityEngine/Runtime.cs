@@ -19,16 +19,8 @@ namespace UnityEngine
 		internal static void Reset() { timeD = 0; deltaTime = 0; frameCount = 0; }
 	}
 
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position;
-		public TouchPhase phase;
-	}
-
 	/// <summary>A mouse-and-keyboard device whose state the host sets (SetKey, SetMouseButton, mousePosition)
-	/// between frames. Down/Up read true during the first frame after the change. There is no touch screen;
-	/// GetTouch(i) mirrors the mouse, as the editor's touch simulation does.</summary>
+	/// between frames. Down/Up read true during the first frame after the change. There is no touch screen.</summary>
 	public static class Input
 	{
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>();
@@ -40,11 +32,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static Touch GetTouch(int index)
-		{
-			TouchPhase ph = GetMouseButtonDown(0) ? TouchPhase.Began : GetMouseButtonUp(0) ? TouchPhase.Ended : TouchPhase.Moved;
-			return new Touch { fingerId = index, position = mousePosition, phase = ph };
-		}
 		// stand-in setters (the host's hand on the device)
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
