@@ -75,7 +75,7 @@ public class CoinWidget : MonoBehaviour, IWidget
 		// Five coins leave one after another from around the start point.
 		for (int i = 0; i < 5; i++)
 		{
-			MoveCoin coin = LanvoTec.GetItem<MoveCoin>("MoveCoin", transform);
+			MoveCoin coin = BMPool.GetItem<MoveCoin>("MoveCoin", transform);
 			coin.Init();
 			Vector3 from = start + new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(-0.3f, 0.3f), 0);
 			coin.StartCoroutine(coin.MoveAndFadeOut(from, icon.position, isText, scale));

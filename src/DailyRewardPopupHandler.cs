@@ -34,7 +34,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 
         for (int day = 1; day <= 7; day++)
         {
-            DailyRewardItem item = LanvoTec.GetItem<DailyRewardItem>("DailyRewardItem", this.contents.transform);
+            DailyRewardItem item = BMPool.GetItem<DailyRewardItem>("DailyRewardItem", this.contents.transform);
             item.transform.localPosition = new Vector3(0, 4.2f - (day - 1) * 1.4f, 0);
             item.InitDay(day, day == this.today);
             this.items.Add(item);
@@ -53,7 +53,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
     {
         for (int i = 0; i < this.items.Count; i++)
         {
-            LanvoTec.Abandon(this.items[i].gameObject);
+            BMPool.Abandon(this.items[i].gameObject);
         }
         this.items.Clear();
     }

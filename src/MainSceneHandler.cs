@@ -52,8 +52,8 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         // more than once per item change.
         Wallet.itemChangedCallback += OnChangedItem;
 
-        if (!IxneTix.IsPlaying(Director.mainBgmName)) {
-            IxneTix.PlayBGM(Director.mainBgmName);
+        if (!BMSoundHelper.IsPlaying(Director.mainBgmName)) {
+            BMSoundHelper.PlayBGM(Director.mainBgmName);
         }
 
         // 공지 팝업 체크
@@ -122,7 +122,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
     void OnClickPlay() {
         
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
 
         // coordinate setting finish
         BlocksCoordinate.coordinate = new BlockSquareCoordinate();
@@ -144,7 +144,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
     void OnClickEdit() {
         
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
 
         // coordinate setting finish
         BlocksCoordinate.coordinate = new BlockSquareCoordinate();
@@ -153,12 +153,12 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     }
 
     void OnClickSetting() {
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
         Scene.QueuePopup("SettingPopup");
     }
 
     void OnClickStore() {
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
         Scene.QueuePopup("StorePopup", null, OnCloseStorePopup);
     }
 
@@ -227,7 +227,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     }
 
     void OnClickSpecialPuzzle() {
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
         BlocksCoordinate.coordinate = new BlockSquareCoordinate();
 
         int index = GetSpecialQuestIndex();

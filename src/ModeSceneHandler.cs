@@ -44,8 +44,8 @@ public class ModeSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     /// The pulse is decided after the items exist, because StartJellyAnimation reads modeItems[1].
     /// </summary>
     public void OnEnterScene(object param) {
-        if (!IxneTix.IsPlaying(Director.mainBgmName)) {
-            IxneTix.PlayBGM(Director.mainBgmName);
+        if (!BMSoundHelper.IsPlaying(Director.mainBgmName)) {
+            BMSoundHelper.PlayBGM(Director.mainBgmName);
         }
 
         MakeModeItems();
@@ -63,7 +63,7 @@ public class ModeSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
     void ClearModeItems() {
         for (int i = 0; i < modeItems.Count; i++) {
-            LanvoTec.Abandon(modeItems[i].gameObject);
+            BMPool.Abandon(modeItems[i].gameObject);
         }
         modeItems.Clear();
     }
@@ -81,7 +81,7 @@ public class ModeSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
             if (i == (int)GAME_MODE.ART) {
                 continue;
             }
-            var item = LanvoTec.GetItem<ModeItem>("ModeItem", contents.transform);
+            var item = BMPool.GetItem<ModeItem>("ModeItem", contents.transform);
             item.transform.localPosition = new Vector3(0, startY - i * gap, 0);
             item.SetData((GAME_MODE)i);
             modeItems.Add(item);
@@ -91,7 +91,7 @@ public class ModeSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     }
 
     void OnClickBack() {
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
         Scene.ChangeTo("MainScene", false);
     }
 

@@ -72,7 +72,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
             var package = DataContainer<Data.Root>.Data.packages[i];
             // Unknown mode strings map to CLASSIC, so such packages appear under CLASSIC.
             if (ConvertStringToGameMode(package.GetGameMode()) == gameMode) {
-                var item = LanvoTec.GetItem<PackageItem>("PackageItem", contents.transform);
+                var item = BMPool.GetItem<PackageItem>("PackageItem", contents.transform);
                 item.transform.localPosition = new Vector3(0, startY - (packageCount * gap), 0);
                 item.SetData(gameMode, DataContainer<Data.Root>.Data.packages[i]);
                 packageItems.Add(item);
@@ -114,7 +114,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     }
 
     void OnClickBack() {
-        IxneTix.Play("se_btnclick");
+        BMSoundHelper.Play("se_btnclick");
         Scene.ChangeTo("ModeScene");
     }
 
@@ -124,7 +124,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
     void ClearPackageItems() {
         for (int i = 0; i < packageItems.Count; i++) {
-            LanvoTec.Abandon(packageItems[i].gameObject);
+            BMPool.Abandon(packageItems[i].gameObject);
         }
         packageItems.Clear();
     }

@@ -38,7 +38,7 @@ public class SpecialQuestPopupHandler : MonoBehaviour, IPopupWnd
         // Three tiles a row.
         for (int i = 0; i < package.levels.Length; i++)
         {
-            SpecialQuestItem item = LanvoTec.GetItem<SpecialQuestItem>("SpecialQuestItem", this.contents.transform);
+            SpecialQuestItem item = BMPool.GetItem<SpecialQuestItem>("SpecialQuestItem", this.contents.transform);
             item.transform.localPosition = new Vector3((i % 3 - 1) * 2.8f, 3.0f - (i / 3) * 2.8f, 0);
             item.effect.SetActive(false);
             item.InitItem(package.levels[i], string.Format("quest{0}_{1:D2}", this.index + 1, i + 1));
@@ -57,7 +57,7 @@ public class SpecialQuestPopupHandler : MonoBehaviour, IPopupWnd
     {
         for (int i = 0; i < this.items.Count; i++)
         {
-            LanvoTec.Abandon(this.items[i].gameObject);
+            BMPool.Abandon(this.items[i].gameObject);
         }
         this.items.Clear();
     }

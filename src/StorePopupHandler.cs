@@ -33,7 +33,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd
         List<ShopItem> products = PriveLio.Store.UncleBill.Products;
         for (int i = 0; i < products.Count; i++)
         {
-            StoreItem item = LanvoTec.GetItem<StoreItem>("StoreItem", this.contents.transform);
+            StoreItem item = BMPool.GetItem<StoreItem>("StoreItem", this.contents.transform);
             item.transform.localPosition = new Vector3(0, 4.0f - i * 1.6f, 0);
             item.SetData(products[i]);
             this.items.Add(item);
@@ -52,7 +52,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd
 
         for (int i = 0; i < this.items.Count; i++)
         {
-            LanvoTec.Abandon(this.items[i].gameObject);
+            BMPool.Abandon(this.items[i].gameObject);
         }
         this.items.Clear();
     }

@@ -115,7 +115,7 @@ public class tk2dUIScrollPage : MonoBehaviour
 			List<LevelItem> pageSlots = new List<LevelItem>();
 			for (int i = 0; i < columns * rows; i++)
 			{
-				LevelItem item = LanvoTec.GetItem<LevelItem>("LevelItem", pageObj.transform);
+				LevelItem item = BMPool.GetItem<LevelItem>("LevelItem", pageObj.transform);
 				item.transform.localPosition = new Vector3((i % columns - (columns - 1) / 2.0f) * slotGap, ((rows - 1) / 2.0f - i / columns) * slotGap, 0);
 				pageSlots.Add(item);
 			}

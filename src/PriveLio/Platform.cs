@@ -63,7 +63,7 @@ namespace PriveLio
 		{
 			Scene.Reset();
 			InputManager.Reset();
-			LanvoTec.Reset();
+			BMPool.Reset();
 			Wallet.Reset();
 			DataContainer<global::Data.Root>.Reset();
 			Context.BMPlatform = null;

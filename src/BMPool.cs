@@ -5,7 +5,7 @@ using UnityEngine;
 /// The item pool: GetItem reuses an abandoned item of the prefab's name or builds a new one;
 /// Abandon deactivates an item and keeps it, under the framework's object, for the next GetItem.
 /// </summary>
-public static class LanvoTec
+public static class BMPool
 {
 	static readonly Dictionary<string, List<GameObject>> abandoned = new Dictionary<string, List<GameObject>>();
 	static GameObject store;
@@ -67,16 +67,5 @@ public static class LanvoTec
 		{
 			list.Add(go);
 		}
-	}
-}
-
-/// <summary>
-/// The pool under its other name.
-/// </summary>
-public static class BMPool
-{
-	public static void Abandon(GameObject go)
-	{
-		LanvoTec.Abandon(go);
 	}
 }
