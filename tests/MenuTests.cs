@@ -25,8 +25,6 @@ public class MenuTests : GameTest
 		Assert.Equal("ModeScene", Host.SceneName());
 	}
 
-	// ---- one test a job ----
-
 	[Fact]
 	public void PlayOnAFirstRunOpensTheFirstArtLevelAndOnALaterRunTheModeList()
 	{
@@ -178,8 +176,6 @@ public class MenuTests : GameTest
 		Assert.Equal("Set B", Item<PackageItem>("PackageItem").packageName.text);
 		Assert.Empty(Player.Errors);
 	}
-
-	// ---- rules the jobs rest on ----
 
 	[Fact]
 	public void TooFewCoinsForALockedPackageOpenTheStoreAndKeepItLocked()

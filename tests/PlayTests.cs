@@ -19,8 +19,6 @@ public class PlayTests : GameTest
 		Host.Wait(0.5f);
 	}
 
-	// ---- one test a job ----
-
 	[Fact]
 	public void AClassicLevelSolvedByDragsClearsSavesTheRecordsAndUnlocksTheNext()
 	{
@@ -150,8 +148,6 @@ public class PlayTests : GameTest
 		Assert.Equal(answer == "OnClickNo" ? 1 : 0, SeltaVex.Share.FeedbackSent);
 		Assert.Equal("PackageScene", Host.SceneName());
 	}
-
-	// ---- the rules and branches these rest on ----
 
 	[Fact]
 	public void ATapOrAReleaseWithNoShadowSendsThePieceBackToTheTray()

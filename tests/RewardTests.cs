@@ -20,8 +20,6 @@ public class RewardTests : GameTest
 		Start();
 	}
 
-	// ---- one test a job ----
-
 	[Fact]
 	public void TheDailyRewardOnASecondDayAddsThatDaysCoinsAndMarksIt()
 	{
@@ -202,8 +200,6 @@ public class RewardTests : GameTest
 		Assert.True(Root.options.record.sawSpinModeUnlockAni);
 		Assert.Empty(Player.Errors);
 	}
-
-	// ---- rules and branches ----
 
 	[Fact]
 	public void TheCycleRestartsAfterAMissedDayAndAfterDaySeven()
