@@ -69,18 +69,18 @@ public class Host
 		line = line.Trim();
 		if (line.Length == 0 || line.StartsWith("#")) return !Player.HasQuit;
 		Out.WriteLine("> " + line);
-		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		try
 		{
-			switch (w[0].ToLowerInvariant())
+			switch (words[0].ToLowerInvariant())
 			{
 				case "screen": Out.Write(ScreenText()); break;
-				case "tap": Tap(w[1], w.Skip(2).ToArray()); break;
-				case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), w.Length > 5 ? int.Parse(w[5]) : 0); break;
-				case "click": Click(F(w[1]), F(w[2]), w.Length > 3 ? int.Parse(w[3]) : 0); break;
-				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
-				case "set": Set(w[1], w[2], string.Join(" ", w.Skip(3))); break;
-				case "wait": Wait(F(w[1])); break;
+				case "tap": Tap(words[1], words.Skip(2).ToArray()); break;
+				case "drag": Drag(ParseFloat(words[1]), ParseFloat(words[2]), ParseFloat(words[3]), ParseFloat(words[4]), words.Length > 5 ? int.Parse(words[5]) : 0); break;
+				case "click": Click(ParseFloat(words[1]), ParseFloat(words[2]), words.Length > 3 ? int.Parse(words[3]) : 0); break;
+				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+				case "set": Set(words[1], words[2], string.Join(" ", words.Skip(3))); break;
+				case "wait": Wait(ParseFloat(words[1])); break;
 				case "pause": Player.Pause(true); break;
 				case "resume": Player.Pause(false); break;
 				case "quit": Player.Quit(); break;
@@ -94,7 +94,7 @@ public class Host
 		return !Player.HasQuit;
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	public void Frames(int n) { for (int i = 0; i < n && !Player.HasQuit; i++) Player.Step(Dt); }
 	public void Wait(float seconds) { Player.Run(seconds, Dt); }
 

@@ -70,7 +70,7 @@ namespace UnityEngine
 		static bool Hit(BoxCollider b, Ray r, float max, out RaycastHit hit)
 		{
 			hit = default(RaycastHit);
-			if (!b.transform.World().Invert(out Transform.M m)) return false;
+			if (!b.transform.World().Invert(out Transform.Affine m)) return false;
 			Vector3 o = r.origin, d = r.direction;
 			double[] lo = { m.a * o.x + m.b * o.y + m.tx, m.c * o.x + m.d * o.y + m.ty, m.sz * o.z + m.tz };
 			double[] ld = { m.a * d.x + m.b * d.y, m.c * d.x + m.d * d.y, m.sz * d.z };
@@ -124,7 +124,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Transform.M m = transform.World();
+				Transform.Affine m = transform.World();
 				var b = new Bounds(m.Apply(new Vector3(-0.5f, -0.5f, 0)), Vector3.zero);
 				b.Encapsulate(m.Apply(new Vector3(0.5f, -0.5f, 0)));
 				b.Encapsulate(m.Apply(new Vector3(-0.5f, 0.5f, 0)));

@@ -48,9 +48,9 @@ namespace UnityEngine
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 		public static implicit operator Color32(Color c)
 		{
-			return new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
+			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
 		}
-		static byte B(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
+		static byte ToByte(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
 		public override bool Equals(object o) { return o is Color c && this == c; }
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1; }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }

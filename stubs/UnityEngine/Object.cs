@@ -58,7 +58,7 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.root == routine); }
-		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.Inv { b = this, m = methodName, at = Time.timeD + time }); }
+		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.PendingInvoke { behaviour = this, method = methodName, at = Time.timeD + time }); }
 	}
 
 	public sealed class GameObject : Object
@@ -83,7 +83,7 @@ namespace UnityEngine
 		public string tag { get { return tg; } set { tg = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) { return tg == tag; }
 		public bool activeSelf { get { return self; } }
-		public bool activeInHierarchy { get { return self && !destroyed && (tr.p == null || tr.p.go.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return self && !destroyed && (tr.parentTransform == null || tr.parentTransform.go.activeInHierarchy); } }
 		public void SetActive(bool value) { if (self == value) return; self = value; Player.Changed(this); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -136,33 +136,33 @@ namespace UnityEngine
 	/// rotations; setting the parent keeps the world position, rotation and scale.</summary>
 	public class Transform : Component, IEnumerable
 	{
-		internal Transform p;
+		internal Transform parentTransform;
 		internal readonly List<Transform> kids = new List<Transform>();
 		Vector3 lp, ls = Vector3.one, le;
 
-		internal struct M
+		internal struct Affine
 		{
 			public double a, b, c, d, tx, ty, sz, tz;
-			public static M operator *(M A, M B)
+			public static Affine operator *(Affine A, Affine B)
 			{
-				return new M
+				return new Affine
 				{
 					a = A.a * B.a + A.b * B.c, b = A.a * B.b + A.b * B.d, c = A.c * B.a + A.d * B.c, d = A.c * B.b + A.d * B.d,
 					tx = A.a * B.tx + A.b * B.ty + A.tx, ty = A.c * B.tx + A.d * B.ty + A.ty, sz = A.sz * B.sz, tz = A.sz * B.tz + A.tz
 				};
 			}
 			public Vector3 Apply(Vector3 v) { return new Vector3((float)(a * v.x + b * v.y + tx), (float)(c * v.x + d * v.y + ty), (float)(sz * v.z + tz)); }
-			public bool Invert(out M r)
+			public bool Invert(out Affine r)
 			{
 				double det = a * d - b * c;
-				r = default(M);
+				r = default(Affine);
 				if (Math.Abs(det) < 1e-12 || Math.Abs(sz) < 1e-12) return false;
 				r.a = d / det; r.b = -b / det; r.c = -c / det; r.d = a / det;
 				r.tx = -(r.a * tx + r.b * ty); r.ty = -(r.c * tx + r.d * ty);
 				r.sz = 1 / sz; r.tz = -tz / sz;
 				return true;
 			}
-			public static readonly M I = new M { a = 1, d = 1, sz = 1 };
+			public static readonly Affine Identity = new Affine { a = 1, d = 1, sz = 1 };
 		}
 
 		internal static void CosSin(double deg, out double c, out double s)
@@ -173,13 +173,13 @@ namespace UnityEngine
 		}
 		static float Norm(double a) { a %= 360; if (a < 0) a += 360; return a >= 360 ? 0 : (float)a; }
 
-		internal M Local()
+		internal Affine Local()
 		{
 			CosSin(le.z, out double c, out double s);
-			return new M { a = c * ls.x, b = -s * ls.y, c = s * ls.x, d = c * ls.y, tx = lp.x, ty = lp.y, sz = ls.z, tz = lp.z };
+			return new Affine { a = c * ls.x, b = -s * ls.y, c = s * ls.x, d = c * ls.y, tx = lp.x, ty = lp.y, sz = ls.z, tz = lp.z };
 		}
-		internal M World() { M m = Local(); for (Transform t = p; t != null; t = t.p) m = t.Local() * m; return m; }
-		Vector3 WorldEuler() { Vector3 e = le; for (Transform t = p; t != null; t = t.p) e += t.le; return e; }
+		internal Affine World() { Affine m = Local(); for (Transform t = parentTransform; t != null; t = t.parentTransform) m = t.Local() * m; return m; }
+		Vector3 WorldEuler() { Vector3 e = le; for (Transform t = parentTransform; t != null; t = t.parentTransform) e += t.le; return e; }
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
@@ -187,36 +187,36 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { Vector3 e = WorldEuler(); return new Vector3(Norm(e.x), Norm(e.y), Norm(e.z)); }
-			set { le = p == null ? value : value - p.WorldEuler(); }
+			set { le = parentTransform == null ? value : value - parentTransform.WorldEuler(); }
 		}
 		public Vector3 position
 		{
-			get { M m = World(); return new Vector3((float)m.tx, (float)m.ty, (float)m.tz); }
-			set { lp = p == null ? value : p.InverseTransformPoint(value); }
+			get { Affine m = World(); return new Vector3((float)m.tx, (float)m.ty, (float)m.tz); }
+			set { lp = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
 		}
 		public Vector3 InverseTransformPoint(Vector3 v)
 		{
-			M m = World();
-			if (m.Invert(out M inv)) return inv.Apply(v);
+			Affine m = World();
+			if (m.Invert(out Affine inv)) return inv.Apply(v);
 			return new Vector3(v.x - (float)m.tx, v.y - (float)m.ty, v.z - (float)m.tz);
 		}
 
-		public Transform parent { get { return p; } set { SetParent(value, true); } }
+		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
-			if (ReferenceEquals(parent, p)) return;
-			for (Transform t = parent; t != null; t = t.p) if (t == this) { Debug.LogError("Can't parent " + name + " under its own child"); return; }
-			M w = World();
+			if (ReferenceEquals(parent, parentTransform)) return;
+			for (Transform t = parent; t != null; t = t.parentTransform) if (t == this) { Debug.LogError("Can't parent " + name + " under its own child"); return; }
+			Affine w = World();
 			Vector3 we = WorldEuler();
-			if (p != null) p.kids.RemoveAll(k => ReferenceEquals(k, this));
-			p = parent;
-			if (p != null) p.kids.Add(this);
-			if (worldPositionStays && (p == null ? true : p.World().Invert(out M _)))
+			if (parentTransform != null) parentTransform.kids.RemoveAll(k => ReferenceEquals(k, this));
+			parentTransform = parent;
+			if (parentTransform != null) parentTransform.kids.Add(this);
+			if (worldPositionStays && (parentTransform == null || parentTransform.World().Invert(out Affine _)))
 			{
-				M inv = M.I;
-				if (p != null) p.World().Invert(out inv);
-				M l = inv * w;
-				le = p == null ? we : we - p.WorldEuler();
+				Affine inv = Affine.Identity;
+				if (parentTransform != null) parentTransform.World().Invert(out inv);
+				Affine l = inv * w;
+				le = parentTransform == null ? we : we - parentTransform.WorldEuler();
 				CosSin(-le.z, out double c, out double s);
 				lp = new Vector3((float)l.tx, (float)l.ty, (float)l.tz);
 				ls = new Vector3((float)(c * l.a - s * l.c), (float)(s * l.b + c * l.d), (float)l.sz);
@@ -224,7 +224,7 @@ namespace UnityEngine
 			Player.Changed(go);
 		}
 
-		public Transform root { get { Transform t = this; while (t.p != null) t = t.p; return t; } }
+		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
 		public IEnumerator GetEnumerator() { return kids.ToList().GetEnumerator(); }

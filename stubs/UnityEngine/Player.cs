@@ -11,10 +11,10 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		internal class Inv { public MonoBehaviour b; public string m; public double at; }
+		internal class PendingInvoke { public MonoBehaviour behaviour; public string method; public double at; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<Inv> invokes = new List<Inv>();
+		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<GameObject> built = new List<GameObject>();
@@ -58,10 +58,10 @@ namespace UnityEngine
 					if (b.on && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
 				foreach (MonoBehaviour b in behaviours.ToArray())
 					if (b.on && b.started && !b.destroyed) Call(b, "Update");
-				foreach (Inv i in invokes.ToArray())
+				foreach (PendingInvoke i in invokes.ToArray())
 				{
-					if (i.at > Time.timeD + 1e-6 || !invokes.Remove(i) || i.b.destroyed) continue;
-					if (!Call(i.b, i.m)) Debug.LogError("Trying to Invoke method: " + i.b.GetType().Name + "." + i.m + " couldn't be called.");
+					if (i.at > Time.timeD + 1e-6 || !invokes.Remove(i) || i.behaviour.destroyed) continue;
+					if (!Call(i.behaviour, i.method)) Debug.LogError("Trying to Invoke method: " + i.behaviour.GetType().Name + "." + i.method + " couldn't be called.");
 				}
 				foreach (Coroutine c in routines.ToArray())
 				{
@@ -118,7 +118,7 @@ namespace UnityEngine
 		{
 			Debug.Log("[player] load scene " + name);
 			foreach (GameObject g in objects.ToArray())
-				if (!g.destroyed && g.transform.p == null && !g.keep) Kill(g);
+				if (!g.destroyed && g.transform.parentTransform == null && !g.keep) Kill(g);
 			Purge();
 			SceneHistory.Add(name);
 			loading = true;
@@ -206,7 +206,7 @@ namespace UnityEngine
 				foreach (Component c in x.comps.ToArray())
 					if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
 			Transform t = g.transform;
-			if (!ReferenceEquals(t.p, null)) t.p.kids.RemoveAll(k => ReferenceEquals(k, t));
+			if (!ReferenceEquals(t.parentTransform, null)) t.parentTransform.kids.RemoveAll(k => ReferenceEquals(k, t));
 			foreach (GameObject x in all) { x.destroyed = true; foreach (Component c in x.comps) c.destroyed = true; }
 		}
 		static void Gather(GameObject g, List<GameObject> all) { all.Add(g); foreach (Transform k in g.transform.kids) Gather(k.go, all); }
@@ -214,7 +214,7 @@ namespace UnityEngine
 		{
 			objects.RemoveAll(g => g.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
-			invokes.RemoveAll(i => i.b.destroyed);
+			invokes.RemoveAll(i => i.behaviour.destroyed);
 			foreach (Coroutine c in routines) if (c.owner.destroyed) c.done = true;
 		}
 

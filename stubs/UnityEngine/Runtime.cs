@@ -81,7 +81,7 @@ namespace UnityEngine
 			get { return path ?? Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "PlayerPrefs.json"; }
 			set { path = value; Reload(); }
 		}
-		static Dictionary<string, object> D { get { if (data == null) Load(); return data; } }
+		static Dictionary<string, object> Entries { get { if (data == null) Load(); return data; } }
 		static void Load()
 		{
 			data = new Dictionary<string, object>();
@@ -98,11 +98,11 @@ namespace UnityEngine
 		internal static void Reload() { data = null; dirty = false; }
 		internal static void Flush() { if (dirty) Save(); }
 
-		public static bool HasKey(string key) { return D.ContainsKey(key); }
-		public static int GetInt(string key, int defaultValue = 0) { return D.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return D.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static void SetInt(string key, int value) { D[key] = value; dirty = true; }
-		public static void SetString(string key, string value) { D[key] = value ?? ""; dirty = true; }
+		public static bool HasKey(string key) { return Entries.ContainsKey(key); }
+		public static int GetInt(string key, int defaultValue = 0) { return Entries.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return Entries.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static void SetInt(string key, int value) { Entries[key] = value; dirty = true; }
+		public static void SetString(string key, string value) { Entries[key] = value ?? ""; dirty = true; }
 		public static void Save()
 		{
 			if (data == null) return;

@@ -11,7 +11,7 @@ public class tk2dCamera : MonoBehaviour
 			Camera cam = GetComponent<Camera>();
 			if (cam == null) cam = Camera.main;
 			float h = 2f * cam.orthographicSize;
-			float w = h * Screen.width / (float)Screen.height;
+			float w = h * Screen.width / Screen.height;
 			return new Rect(-w / 2f, -h / 2f, w, h);
 		}
 	}
