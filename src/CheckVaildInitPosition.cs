@@ -15,7 +15,6 @@ public class CheckVaildInitPosition
 		
 		subBlock = _subBlock;
 		rootIndex = _index;
-		int gapIndexXPoint = 0;
 		
 		for (int i=0; i<subBlock.Length; i++)
 		{
@@ -75,8 +74,7 @@ public class CheckVaildInitPosition
 				// Marks or clears the cell together with its eight neighbours, leaving a one-cell
 				// margin around each placed block.
 				boardInfos[itemIndex].index = (isSet) ? rootIndex : -1;
-				List<Point> neighborPoints = new List<Point>( );
-				neighborPoints = GetSquareNeighborPoints(gapPoint);
+				List<Point> neighborPoints = GetSquareNeighborPoints(gapPoint);
 				
 				for (int j = 0; j < neighborPoints.Count; ++j)
 				{

@@ -317,7 +317,6 @@ public class PuzzleCtrl : MonoBehaviour
 
 	void GenerateInitBoard() {
 		initInfos.Clear();
-		var orgNum = 0;
 		
 		for (int x = 0; x < BlocksCoordinate.coordinate.initCoordinate.width; x++) {
 			for (int y = 0; y < BlocksCoordinate.coordinate.initCoordinate.height; y++) {
@@ -330,7 +329,7 @@ public class PuzzleCtrl : MonoBehaviour
 
 		// No tray board widgets are built, so this destroys all pooled ones. Only the initInfos
 		// grid is filled, and the pieces use it to find free tray spots.
-		ClearInitBoardWidget(orgNum);
+		ClearInitBoardWidget(0);
 	}
 
 	void GenerateHinder() {
@@ -365,38 +364,37 @@ public class PuzzleCtrl : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Shifts this transform vertically so the board and obstacles are centred on it. Note that
-    /// maxy collects the smallest y and miny the largest.
+    /// Shifts this transform vertically so the board and obstacles are centred on it.
     /// </summary>
     void GeneratePosition() {
 
-        float maxy = 9999;
-        float miny = -9999;
+        float miny = 9999;
+        float maxy = -9999;
 
         //블록루트 / 보드 / 힌더 최대, 최소 좌표 구함
         for (int i = 0; i < boardWidgets.Count; i++)
         {
-            if (boardWidgets[i].transform.position.y < maxy)
-            {
-                maxy = boardWidgets[i].transform.position.y;
-            }
-
-            if (boardWidgets[i].transform.position.y > miny)
+            if (boardWidgets[i].transform.position.y < miny)
             {
                 miny = boardWidgets[i].transform.position.y;
+            }
+
+            if (boardWidgets[i].transform.position.y > maxy)
+            {
+                maxy = boardWidgets[i].transform.position.y;
             }
         }
 
         for (int i = 0; i < hinderWidgets.Count; i++)
         {
-            if (hinderWidgets[i].transform.position.y < maxy)
-            {
-                maxy = hinderWidgets[i].transform.position.y;
-            }
-
-            if (hinderWidgets[i].transform.position.y > miny)
+            if (hinderWidgets[i].transform.position.y < miny)
             {
                 miny = hinderWidgets[i].transform.position.y;
+            }
+
+            if (hinderWidgets[i].transform.position.y > maxy)
+            {
+                maxy = hinderWidgets[i].transform.position.y;
             }
         }
 
@@ -428,7 +426,7 @@ public class PuzzleCtrl : MonoBehaviour
             boxPos.Add(i);
         }
 
-        List<int> boxInt = new List<int>();
+        List<int> colorIndexes = new List<int>();
         // Seeded by the level number, so the shuffled order passed to SetData is the same on every
         // load of a level.
         System.Random selectRandom = new System.Random(currentlevel.num);
@@ -436,7 +434,7 @@ public class PuzzleCtrl : MonoBehaviour
         while (boxPos.Count > 0)
         {
             int randnum = selectRandom.Next(0, boxPos.Count);
-            boxInt.Add(boxPos[randnum]);
+            colorIndexes.Add(boxPos[randnum]);
             boxPos.RemoveAt(randnum);
         }
 
@@ -463,9 +461,9 @@ public class PuzzleCtrl : MonoBehaviour
             boxRootWidgets[i].name = "boxRoot" + i;
             boxRootWidgets[i].transform.localScale = Vector3.one;
             if (currentlevel.color == null)
-                boxRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, boxInt[i], BlockType.NORMAL);
+                boxRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, colorIndexes[i], BlockType.NORMAL);
             else
-                boxRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, boxInt[i], BlockType.NORMAL);
+                boxRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, colorIndexes[i], BlockType.NORMAL);
             // Scales pieces down to tray cell size relative to board cell size. Example: tray size
             // 0.6 and board size 1.0 give 0.6.
             boxRootWidgets[i].transform.localScale = Vector3.one * BlocksCoordinate.coordinate.initCoordinate.size / BlocksCoordinate.coordinate.coordinate.size;
@@ -476,9 +474,9 @@ public class PuzzleCtrl : MonoBehaviour
             boxShadowRootWidgets[i].name = "boxShadowRoot" + i;
             boxShadowRootWidgets[i].transform.localScale = Vector3.one;
             if (currentlevel.color == null)
-                boxShadowRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, boxInt[i], BlockType.SHADOW);
+                boxShadowRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, colorIndexes[i], BlockType.SHADOW);
             else
-                boxShadowRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, boxInt[i], BlockType.SHADOW);
+                boxShadowRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, colorIndexes[i], BlockType.SHADOW);
             boxShadowRootWidgets[i].transform.localScale = Vector3.one * BlocksCoordinate.coordinate.initCoordinate.size / BlocksCoordinate.coordinate.coordinate.size;
             boxShadowRootWidgets[i].gameObject.SetActive(false);
 
@@ -490,9 +488,9 @@ public class PuzzleCtrl : MonoBehaviour
 			boxInitRootWidgets[i].name = "boxInitRoot" + i;
 			boxInitRootWidgets[i].transform.localScale = Vector3.one;
 			if (currentlevel.color == null)
-				boxInitRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, boxInt[i], BlockType.INIT);
+				boxInitRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, colorIndexes[i], BlockType.INIT);
 			else
-				boxInitRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, boxInt[i], BlockType.INIT);
+				boxInitRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, colorIndexes[i], BlockType.INIT);
 			boxInitRootWidgets[i].transform.localScale = Vector3.one * BlocksCoordinate.coordinate.initCoordinate.size / BlocksCoordinate.coordinate.coordinate.size;
 
 
@@ -515,9 +513,9 @@ public class PuzzleCtrl : MonoBehaviour
                     boxHintRootWidgets[i].name = "boxHintRoot" + i;
                     boxHintRootWidgets[i].transform.localScale = Vector3.one;
                     if (currentlevel.color == null)
-                        boxHintRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, boxInt[i], BlockType.HINT);
+                        boxHintRootWidgets[i].SetData(gameObject, currentlevel.level[i], null, i, colorIndexes[i], BlockType.HINT);
                     else
-                        boxHintRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, boxInt[i], BlockType.HINT);
+                        boxHintRootWidgets[i].SetData(gameObject, currentlevel.level[i], currentlevel.color[i], i, colorIndexes[i], BlockType.HINT);
                     boxHintRootWidgets[i].gameObject.SetActive(false);
                     if (boxHintRootWidgets[i].gameObject.GetComponent<HintAnimation>() == null)
                         boxHintRootWidgets[i].gameObject.AddComponent<HintAnimation>();
@@ -570,12 +568,10 @@ public class PuzzleCtrl : MonoBehaviour
 			}
 		}
 
-        // maxx and maxy collect the smallest coordinates, and minx and miny the largest, over
-        // every tray cell.
-        float maxx = 9999;
-        float minx = -9999;
-        float maxy = 9999;
-        float miny = -9999;
+        float minx = 9999;
+        float maxx = -9999;
+        float miny = 9999;
+        float maxy = -9999;
 
 
         //블록루트 / 보드 / 힌더 최대, 최소 좌표 구함
@@ -583,24 +579,24 @@ public class PuzzleCtrl : MonoBehaviour
         {
             for (int j = 0; j < boxInitRootWidgets[i].boxWidgets.Count; j++)
             {
-                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.x < maxx)
-                {
-                    maxx = boxInitRootWidgets[i].boxWidgets[j].transform.position.x;
-                }
-
-                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.x > minx)
+                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.x < minx)
                 {
                     minx = boxInitRootWidgets[i].boxWidgets[j].transform.position.x;
                 }
 
-                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.y < maxy)
+                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.x > maxx)
                 {
-                    maxy = boxInitRootWidgets[i].boxWidgets[j].transform.position.y;
+                    maxx = boxInitRootWidgets[i].boxWidgets[j].transform.position.x;
                 }
 
-                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.y > miny)
+                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.y < miny)
                 {
                     miny = boxInitRootWidgets[i].boxWidgets[j].transform.position.y;
+                }
+
+                if (boxInitRootWidgets[i].boxWidgets[j].transform.position.y > maxy)
+                {
+                    maxy = boxInitRootWidgets[i].boxWidgets[j].transform.position.y;
                 }
             }
         }
@@ -1315,13 +1311,13 @@ public class PuzzleCtrl : MonoBehaviour
 	/// Rotates the held piece by 60° per step around its rotate pivot. The rotation is then baked
 	/// into the cell positions, and the piece root ends up unrotated.
 	/// </summary>
-	void Rotate(int angle = 1, bool isInit = false) {
+	void Rotate(int steps = 1, bool isInit = false) {
 		currentRoot.transform.localPosition = currentShadowRoot.transform.localPosition;
 		rotatePosition.transform.position = currentRoot.GetRotatePosition();
 		currentRoot.transform.parent = rotatePosition.transform;
 		currentShadowRoot.transform.parent = rotatePosition.transform;
 		currentInitRoot.transform.parent = rotatePosition.transform;
-		rotatePosition.transform.localEulerAngles = new Vector3(0, 0, 60f * angle);
+		rotatePosition.transform.localEulerAngles = new Vector3(0, 0, 60f * steps);
 
 		currentRoot.transform.parent = transform;
 		currentShadowRoot.transform.parent = transform;
@@ -1390,15 +1386,15 @@ public class PuzzleCtrl : MonoBehaviour
             {
                 if (item.transform.position.x < leftX)
                 {
-                    float dInt = Mathf.Max(item.transform.position.x, leftX) - Mathf.Min(item.transform.position.x, leftX);
+                    float overshoot = Mathf.Max(item.transform.position.x, leftX) - Mathf.Min(item.transform.position.x, leftX);
                     // Rounds the overshoot up to whole cells. Example: overshoot 1.3 with a cell
                     // of 1 gives a shift of 2.
-                    float sInt = Mathf.CeilToInt(dInt / sizex) * sizex;
+                    float shift = Mathf.CeilToInt(overshoot / sizex) * sizex;
 
                     Vector3 temppos = currentRoot.transform.position;
-                    temppos.x += sInt;
+                    temppos.x += shift;
                     //SPIN MODE
-                    if(Mathf.CeilToInt(dInt / sizex) % 2 == 1)
+                    if(Mathf.CeilToInt(overshoot / sizex) % 2 == 1)
                         temppos.y += sizey / 2;
                     currentRoot.transform.position = temppos;
                     currentShadowRoot.transform.position = temppos;
@@ -1407,13 +1403,13 @@ public class PuzzleCtrl : MonoBehaviour
 
                 if (item.transform.position.x > rightX)
                 {
-                    float dInt = Mathf.Max(item.transform.position.x, rightX) - Mathf.Min(item.transform.position.x, rightX);
-                    float sInt = Mathf.CeilToInt(dInt / sizex) * sizex;
+                    float overshoot = Mathf.Max(item.transform.position.x, rightX) - Mathf.Min(item.transform.position.x, rightX);
+                    float shift = Mathf.CeilToInt(overshoot / sizex) * sizex;
 
                     Vector3 temppos = currentRoot.transform.position;
-                    temppos.x -= sInt;
+                    temppos.x -= shift;
                     //SPIN MODE
-                    if(Mathf.CeilToInt(dInt / sizex) % 2 == 1)
+                    if(Mathf.CeilToInt(overshoot / sizex) % 2 == 1)
                         temppos.y += sizey / 2;
 
                     currentRoot.transform.position = temppos;
@@ -1424,11 +1420,11 @@ public class PuzzleCtrl : MonoBehaviour
                 if (item.transform.position.y < bottomY)
                 {
 
-                    float dInt = Mathf.Max(item.transform.position.y, bottomY) - Mathf.Min(item.transform.position.y, bottomY);
-                    float sInt = Mathf.CeilToInt(dInt / sizey) * sizey;
+                    float overshoot = Mathf.Max(item.transform.position.y, bottomY) - Mathf.Min(item.transform.position.y, bottomY);
+                    float shift = Mathf.CeilToInt(overshoot / sizey) * sizey;
 
                     Vector3 temppos = currentRoot.transform.position;
-                    temppos.y += sInt;
+                    temppos.y += shift;
 
                     currentRoot.transform.position = temppos;
                     currentShadowRoot.transform.position = temppos;
@@ -1438,11 +1434,11 @@ public class PuzzleCtrl : MonoBehaviour
 
                 if (item.transform.position.y > topY)
                 {
-                    float dInt = Mathf.Max(item.transform.position.y, topY) - Mathf.Min(item.transform.position.y, topY);
-                    float sInt = Mathf.CeilToInt(dInt / sizey) * sizey;
+                    float overshoot = Mathf.Max(item.transform.position.y, topY) - Mathf.Min(item.transform.position.y, topY);
+                    float shift = Mathf.CeilToInt(overshoot / sizey) * sizey;
 
                     Vector3 temppos = currentRoot.transform.position;
-                    temppos.y -= sInt;
+                    temppos.y -= shift;
 
                     currentRoot.transform.position = temppos;
                     currentShadowRoot.transform.position = temppos;

@@ -131,7 +131,7 @@ public class SquareCoordinate : BlockCoordinate
 	
 	public Vector3 PuzzleToWorld(Point point)
 	{
-		return PuzzleToWorld((float)point.x, (float)point.y);
+		return PuzzleToWorld(point.x, point.y);
 	}
 
 	public Vector3 PuzzleToWorld(float x, float y)
