@@ -54,21 +54,15 @@ public class EditDrawCtrl : MonoBehaviour {
 	{
 		if(Input.GetKey(KeyCode.Mouse0))
 		{
-			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.mousePosition;
-			OnMouseLeftDrag(mousePosition);
+			OnMouseLeftDrag(Input.mousePosition);
 		}
 		else if(Input.GetKey(KeyCode.Mouse1))
 		{
-			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.mousePosition;
-			OnMouseRightDrag(mousePosition);
+			OnMouseRightDrag(Input.mousePosition);
 		}	
 		else if(Input.GetKey(KeyCode.Mouse2))
 		{
-			Vector3 mousePosition = Vector3.zero;
-			mousePosition = Input.mousePosition;
-			OnMouseWhillDrag(mousePosition);
+			OnMouseWhillDrag(Input.mousePosition);
 		}
 		else if(Input.GetKey(KeyCode.LeftArrow))
 		{
@@ -206,18 +200,18 @@ public class EditDrawCtrl : MonoBehaviour {
 		
 		Vector3 convertWorldPos = BlocksCoordinate.coordinate.defaultCoordinate.PuzzleToWorld(relativePoint.x, relativePoint.y);
 		convertWorldPos.z = 0f;
-		HinderWidgetHandler newBoardWidget = Widget.Create<HinderWidgetHandler>();
-		newBoardWidget.transform.parent = boardBg.transform;
-		newBoardWidget.transform.localPosition = convertWorldPos;
-		newBoardWidget.transform.localScale = Vector3.one * BlocksCoordinate.coordinate.defaultCoordinate.size;
-		newBoardWidget.name = "hinder";
-		newBoardWidget.SetData();
+		HinderWidgetHandler newHinderWidget = Widget.Create<HinderWidgetHandler>();
+		newHinderWidget.transform.parent = boardBg.transform;
+		newHinderWidget.transform.localPosition = convertWorldPos;
+		newHinderWidget.transform.localScale = Vector3.one * BlocksCoordinate.coordinate.defaultCoordinate.size;
+		newHinderWidget.name = "hinder";
+		newHinderWidget.SetData();
 		
 		EditInfo newEditInfo = new EditInfo();
 		
 		newEditInfo.point = relativePoint;
 		newEditInfo.isHinder=true;
-		newEditInfo.hinderWidget = newBoardWidget;
+		newEditInfo.hinderWidget = newHinderWidget;
 		
 		editInfo.Add(newEditInfo);
 		
@@ -328,18 +322,18 @@ public class EditDrawCtrl : MonoBehaviour {
 			
 						Vector3 convertWorldPos = BlocksCoordinate.coordinate.defaultCoordinate.PuzzleToWorld(point.x, point.y);
 						convertWorldPos.z = 0f;
-						HinderWidgetHandler newBoardWidget = Widget.Create<HinderWidgetHandler>();
-						newBoardWidget.transform.parent = boardBg.transform;
-						newBoardWidget.transform.localPosition = convertWorldPos;
-						newBoardWidget.transform.localScale = Vector3.one *  BlocksCoordinate.coordinate.defaultCoordinate.size;
-						newBoardWidget.SetData();
-						newBoardWidget.name = "hinder";
+						HinderWidgetHandler newHinderWidget = Widget.Create<HinderWidgetHandler>();
+						newHinderWidget.transform.parent = boardBg.transform;
+						newHinderWidget.transform.localPosition = convertWorldPos;
+						newHinderWidget.transform.localScale = Vector3.one *  BlocksCoordinate.coordinate.defaultCoordinate.size;
+						newHinderWidget.SetData();
+						newHinderWidget.name = "hinder";
 			
 						EditInfo newEditInfo = new EditInfo();
 			
 						newEditInfo.point = point;
 						newEditInfo.isHinder=true;
-						newEditInfo.hinderWidget = newBoardWidget;
+						newEditInfo.hinderWidget = newHinderWidget;
 			
 						editInfo.Add(newEditInfo);		
 			}

@@ -642,10 +642,10 @@ public class EditGenerator
         // index is smaller than the first.
         for (int j = 0; j < a.GetLength(0); j++)
         {
-            byte yAxis = a[j][0];
+            byte firstIndex = a[j][0];
             for (int k = 0; k < a[j].Length; k++)
             {
-                a[j][k] -= yAxis;
+                a[j][k] -= firstIndex;
             }
         }
 
@@ -699,7 +699,7 @@ public class EditGenerator
     }
 
     //현재 놓인 블럭들에 따른 고립된 빈칸수를 체크하기
-    private List<List<Point>> VacancyGroup(int[][] _copyBoard)
+    private List<List<Point>> VacancyGroup(int[][] _board)
     {
         // Flood-fills each 4-connected region of cells equal to 0. The width and height fields set
         // the scan range, so they must match the board passed in.
@@ -709,7 +709,7 @@ public class EditGenerator
             vacancy[i] = new bool[height];
             for (int j = 0; j < height; ++j)
             {
-                vacancy[i][j] = _copyBoard[i][j] == 0 ? true : false;
+                vacancy[i][j] = _board[i][j] == 0 ? true : false;
             }
         }
         
@@ -773,7 +773,7 @@ public class EditGenerator
     /// Copies using the current width and height fields, not the source's own size. Those fields
     /// must describe the source, which is why RandomGeneratorLevel copies before it resizes them.
     /// </summary>
-    private int[][] Copy(int[][] _copyBoard)
+    private int[][] Copy(int[][] _board)
     {
         int[][] arr = new int[width][];
 
@@ -782,22 +782,22 @@ public class EditGenerator
             arr[i] = new int[height];
             for (int j = 0; j < height; ++j)
             {
-                arr[i][j] = _copyBoard[i][j];
+                arr[i][j] = _board[i][j];
             }
         }
         return arr;
     }
 
-    private byte[][] Copy2(byte[][] _copyBoard)
+    private byte[][] Copy2(byte[][] _board)
     {
-        byte[][] arr = new byte[_copyBoard.GetLength(0)][];
+        byte[][] arr = new byte[_board.GetLength(0)][];
 
         for (int i = 0; i < arr.GetLength(0); ++i)
         {
-            arr[i] = new byte[_copyBoard[i].Length];
+            arr[i] = new byte[_board[i].Length];
             for (int j = 0; j < arr[i].Length; ++j)
             {
-                arr[i][j] = _copyBoard[i][j];
+                arr[i][j] = _board[i][j];
             }
         }
         return arr;
@@ -1410,7 +1410,6 @@ public class EditGenerator
                 board[i][j] = 0;
             }
         }
-        int openCount = fakeTile;
 
         List<Point> givenBlocks = new List<Point>();
         // The fake piece is drawn on its own empty grid, so it may overlap any real piece.
@@ -1512,7 +1511,7 @@ public class EditGenerator
                 givenBlocks.RemoveAt(index);
             }
 
-            if (createdTile == openCount)
+            if (createdTile == fakeTile)
             {
                 break;
             }

@@ -165,13 +165,13 @@ public class EditSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	{
 		Debug.Log("ClickBoardInfo");
 
-		var tempBoard = editDrawCtrl.GetBoard();
+		editDrawCtrl.GetBoard();
 		editDrawCtrl.DebugBoard();
 	}
 
 	void OnEscape()
 	{
-		Scene.ChangeTo("MainScene", (object) false);
+		Scene.ChangeTo("MainScene", false);
 	}
 
 
@@ -207,15 +207,15 @@ public class EditSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		BlocksCoordinate.coordinate.coordinate.width = level == null ? 9 : level.width;
 		BlocksCoordinate.coordinate.coordinate.height = level == null ? 6 : level.height;
 
-		float cameraHeight = BlockBannerAnchor.GetBannerPositionY();
-		btnBottom.transform.localPosition = new Vector3(btnBottom.transform.localPosition.x, cameraHeight, btnBottom.transform.localPosition.z);
+		float bannerPositionY = BlockBannerAnchor.GetBannerPositionY();
+		btnBottom.transform.localPosition = new Vector3(btnBottom.transform.localPosition.x, bannerPositionY, btnBottom.transform.localPosition.z);
 
 		bottom.transform.localPosition = new Vector3(bottom.transform.localPosition.x, bottomDown.transform.parent.localPosition.y + bottomDown.transform.localPosition.y , bottom.transform.localPosition.z);
 
 		// Centre the puzzle halfway between the top marker and the bottom marker's world-relative
 		// height, e.g. top 300 and bottom -100 give 100.
-		float height = (topDown.transform.localPosition.y + bottomUp.transform.parent.localPosition.y + bottomUp.transform.localPosition.y) / 2;
-		puzzleCtrl.transform.localPosition = new Vector3(puzzleCtrl.transform.localPosition.x, height, puzzleCtrl.transform.localPosition.z);
+		float puzzleY = (topDown.transform.localPosition.y + bottomUp.transform.parent.localPosition.y + bottomUp.transform.localPosition.y) / 2;
+		puzzleCtrl.transform.localPosition = new Vector3(puzzleCtrl.transform.localPosition.x, puzzleY, puzzleCtrl.transform.localPosition.z);
 		// Both views share one position so switching modes does not shift the board.
 		editDrawCtrl.transform.localPosition = puzzleCtrl.transform.localPosition;
 
