@@ -120,8 +120,8 @@ public class BoxRootWidgetHandler : MonoBehaviour, IWidget
 			x += points[i].x;
 			y += points[i].y;
 		}
-		float avgX = ((float)x) / ((float)points.Count);
-		float avgY = ((float)y) / ((float)points.Count);
+		float avgX = (float)x / points.Count;
+		float avgY = (float)y / points.Count;
 
 		float minDistance = 9999f;
 		int index = 0;
@@ -129,11 +129,11 @@ public class BoxRootWidgetHandler : MonoBehaviour, IWidget
 		{
 			float gapX = Mathf.Abs(points[i].x - avgX);
 			float gapY = Mathf.Abs(points[i].y - avgY);
-			float area = gapX + gapY;
+			float distance = gapX + gapY;
 
-			if(minDistance > area)
+			if(minDistance > distance)
 			{
-				minDistance = area;
+				minDistance = distance;
 				index = i;
 			}
 		}
@@ -287,8 +287,7 @@ public class BoxRootWidgetHandler : MonoBehaviour, IWidget
 		{
 			boxWidgets[i].transform.parent = initPoint.transform;
 
-			Point point = BlocksCoordinate.coordinate.initCoordinate.WorldToPuzzle(boxWidgets[i].transform.localPosition);
-			points[i] = new Point(point.x, point.y);
+			points[i] = BlocksCoordinate.coordinate.initCoordinate.WorldToPuzzle(boxWidgets[i].transform.localPosition);
 			boxWidgets[i].transform.parent = transform;
 
 			if(isRotate)

@@ -49,7 +49,7 @@ public class BoxWidgetHandler : MonoBehaviour, IWidget
 
 	public bool isClear;
 
-	private bool rotation;
+	private bool isRotating;
 
 	private BlockType blockType;
 
@@ -66,12 +66,12 @@ public class BoxWidgetHandler : MonoBehaviour, IWidget
 			return;
 		}
 
-		if(!rotation)
+		if(!isRotating)
 		{
 			// Range(0, 2) returns 0 or 1, so the spin direction is a coin flip. It starts once per
 			// clear.
 			gameObject.Rotate(UnityEngine.Random.Range(0, 2) == 0 ? -960f : 960f , 2f);
-			rotation = true;
+			isRotating = true;
 		}
 
 		time+=Time.deltaTime;
@@ -89,7 +89,7 @@ public class BoxWidgetHandler : MonoBehaviour, IWidget
 
 		time = 0f;
 		velocity = Vector3.one;
-		rotation = false;
+		isRotating = false;
 		isClear = false;
 
 		blockType = _blockType;

@@ -280,9 +280,9 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     DateTime GetEndDate() {
         // With no stored end time, "now" is used, so the quest counts as already due.
         string str = PlayerPrefs.GetString("SpecialQuestEndTime", DateTime.Now.ToString("yyyyMMddHHmmss"));
-        string askttime_format = "yyyyMMddHHmmss";
+        string timeFormat = "yyyyMMddHHmmss";
 
-        return DateTime.ParseExact(str, askttime_format, null);
+        return DateTime.ParseExact(str, timeFormat, null);
     }
 
     void CheatClearLevel() {

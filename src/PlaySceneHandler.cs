@@ -118,21 +118,21 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     void SetBoardSize()
     {
         float boardHeight = this.topDown.transform.position.y - this.bottomUp.transform.position.y;
-        int mode = 1;
+        int widthScale = 1;
         // Mirror mode counts the width twice when picking the margin, because the board is shown
         // mirrored. A 6-wide mirror level is treated like a 12-wide one and gets the 1.35 ratio.
         if (this.gameMode == GAME_MODE.MIRROR)
         {
-            mode = 2;
+            widthScale = 2;
         }
         float boardMarginRatio = 1;
         // A board more than 11 cells in either direction gets the widest margin. A board of 10 or
         // 11 gets the middle one, and anything smaller keeps a ratio of 1.
-        if(BlocksCoordinate.coordinate.coordinate.width * mode > 11 || BlocksCoordinate.coordinate.coordinate.height > 11)
+        if(BlocksCoordinate.coordinate.coordinate.width * widthScale > 11 || BlocksCoordinate.coordinate.coordinate.height > 11)
         {
             boardMarginRatio = 1.35f;
         }
-        else if((BlocksCoordinate.coordinate.coordinate.width * mode > 9 && BlocksCoordinate.coordinate.coordinate.width * mode <= 11) 
+        else if((BlocksCoordinate.coordinate.coordinate.width * widthScale > 9 && BlocksCoordinate.coordinate.coordinate.width * widthScale <= 11) 
                 || (BlocksCoordinate.coordinate.coordinate.height > 9 && BlocksCoordinate.coordinate.coordinate.height <= 11))
         {
             boardMarginRatio = 1.15f;
@@ -316,7 +316,6 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 			isPackageClear = true;
 		}
 
-        int dataCount = 20;
         // levelNum is the index of the level that follows. It is clamped back to the current index
         // when there is no next level.
         int levelNum = DataContainer<Data.Root>.Data.currentLevel.num + 1;
@@ -328,7 +327,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         // package is done), plus one, divided by 20 with integer division. For example, clearing
         // index 18 gives levelNum 19 and page 20/20 = 1, while clearing index 17 gives page 18/20
         // = 0.
-        DataContainer<Data.Root>.Data.currentPackage.record.page = (levelNum + 1) / dataCount;
+        DataContainer<Data.Root>.Data.currentPackage.record.page = (levelNum + 1) / LevelSceneHandler.group;
         DataContainer<Data.Root>.Data.currentPackage.SaveContext();
 
         this.curtain.SetActive(true);
@@ -578,7 +577,6 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
     bool IsRewardLevel()
     {
-        bool isSaw = false;
         int levelCount = 20;
         {
             if(DataContainer<Data.Root>.Data.currentLevel.record.isReward == true)
