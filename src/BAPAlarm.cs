@@ -51,7 +51,6 @@ public static class BAPAlarm
                 int randomIndex = UnityEngine.Random.Range(0, alarmMessageList.Length);
                 string title = "Block Art Puzzle";
                 string message = alarmMessageList[randomIndex];
-                string dateParsing = "yyyyMMddHH";
                 // Moves to the top of the target hour, then adds the day offset. At 14:25:10, hour
                 // 16 and i=1 give tomorrow 16:00:00.
                 DateTime date = DateTime.Now.AddHours(DAILY_ALARM_HOURS[j] - DateTime.Now.Hour).AddMinutes(-DateTime.Now.Minute).AddSeconds(-DateTime.Now.Second).AddDays(i);

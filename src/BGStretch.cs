@@ -14,15 +14,15 @@ public class BGStretch : MonoBehaviour {
 	/// </summary>
 	void StretchScale() {
 		Texture txr = GetComponent<Renderer>().sharedMaterial.mainTexture;
-		Rect scale = cam.ScreenExtents;
-		float ratio = (float)txr.width / (float)txr.height;
-		float cameraRatio = scale.width / scale.height;
+		Rect extents = cam.ScreenExtents;
+		float ratio = (float)txr.width / txr.height;
+		float cameraRatio = extents.width / extents.height;
 		// A texture wider than the screen is fitted to the height and overflows sideways;
 		// otherwise it is fitted to the width.
 		if (ratio > cameraRatio) {
-			transform.localScale = new Vector3(scale.height * ratio, scale.height, 1f);
+			transform.localScale = new Vector3(extents.height * ratio, extents.height, 1f);
 		} else {
-			transform.localScale = new Vector3(scale.width, scale.width / ratio, 1f);
+			transform.localScale = new Vector3(extents.width, extents.width / ratio, 1f);
 		}
 	}
 		

@@ -23,7 +23,6 @@ public static class BlockBannerAnchor
 			// Turns the banner's pixel height into a world-space height measured up from the
 			// bottom edge of the screen.
 			bannerHeightToWorldPointY = Camera.main.ScreenToWorldPoint(new Vector3(0, bannerHeight, 0)).y + totalpoint.y/2;
-			bannerHeightToWorldPointY = bannerHeightToWorldPointY; 
 			isSet = true;
 		}
 		

@@ -142,8 +142,6 @@ public class LevelItem : BMRecycler
 	//-------------------------------------------------------------------------
 	private bool IsRewardLevel()
 	{
-		bool ret = false;
-
 		int diff = 20;
 
 		// diff must stay nonzero for the modulo below.
@@ -155,7 +153,7 @@ public class LevelItem : BMRecycler
 			return true;
 		}
 
-		return ret;
+		return false;
 	}
 
 	//-------------------------------------------------------------------------

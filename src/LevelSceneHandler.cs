@@ -53,8 +53,8 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		}
 
 		enable = true;
-		var scroll = level.GetComponent<LevelItem>();
-		scroll.SetData(gameMode, DataContainer<Data.Root>.Data.currentPackage.levels[levelIndex]);
+		var levelItem = level.GetComponent<LevelItem>();
+		levelItem.SetData(gameMode, DataContainer<Data.Root>.Data.currentPackage.levels[levelIndex]);
 	}
 
 
@@ -101,7 +101,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		// Ceiling division into pages of 20 slots, e.g. 45 levels give 3 pages and 40 give 2.
 		int pageCount = (DataContainer<Data.Root>.Data.currentPackage.levels.Length % group == 0) ? DataContainer<Data.Root>.Data.currentPackage.levels.Length / group : (DataContainer<Data.Root>.Data.currentPackage.levels.Length / group) + 1;
 		pager.PageCount = pageCount;
-		pager.ChangePage((int)pkg.record.page, false, 0.5f);
+		pager.ChangePage(pkg.record.page, false, 0.5f);
 
 		title.text = DataContainer<Data.Root>.Data.currentPackage.display;
 

@@ -236,13 +236,13 @@ public class ModeOpenPopupHandler : MonoBehaviour, IPopupWnd
         // Kills any previous sequence first so repeated calls never stack two loops on the button.
         StopJellyAnimation();
 
-        var tween = 0.75f;
+        var halfDuration = 0.75f;
 
         // Loops(-1) repeats forever. The id is the button transform's instance id. Each half lasts
         // 0.75 s, scaling to 1.05 and back.
         seq = new Sequence(new SequenceParms().IntId(playNowButton.transform.GetInstanceID()).Loops(-1));
-        seq.Append(HOTween.To(playNowButton.transform, tween, new TweenParms().Prop("localScale", Vector3.one * 1.05f).Ease(EaseType.Linear)));
-        seq.Append(HOTween.To(playNowButton.transform, tween, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.Linear)));
+        seq.Append(HOTween.To(playNowButton.transform, halfDuration, new TweenParms().Prop("localScale", Vector3.one * 1.05f).Ease(EaseType.Linear)));
+        seq.Append(HOTween.To(playNowButton.transform, halfDuration, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.Linear)));
 
         seq.Play();
     }

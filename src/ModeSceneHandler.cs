@@ -75,7 +75,6 @@ public class ModeSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
     void MakeModeItems() {
         float startY = 6.88f;
         float gap = 3.25f;
-        float overlap = 2.0f;
         
         for (int i = 0; i < Enum.GetNames(typeof(GAME_MODE)).Length; i++) {
             if (i == (int)GAME_MODE.ART) {

@@ -61,7 +61,6 @@ public class NeedCoinsPopupHandler : MonoBehaviour, IPopupWnd
                     // result.
                     OnFinishCoinAnimation();
                 }
-                return;
             }));
     }
 

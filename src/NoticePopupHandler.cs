@@ -53,12 +53,12 @@ public class NoticePopupHandler : MonoBehaviour, IPopupWnd
     public static int GetVersionNumber()
     {
         int versionNum = 0;
-        string[] arry = PriveLio.NativeInterface.GetBundleVersion().Split('.');
-        if (arry != null)
+        string[] parts = PriveLio.NativeInterface.GetBundleVersion().Split('.');
+        if (parts != null)
         {
-            for (int i = 0; i < arry.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
-                versionNum += System.Convert.ToInt32(arry[i]) * (int)Mathf.Pow(1000, (arry.Length - i - 1));
+                versionNum += System.Convert.ToInt32(parts[i]) * (int)Mathf.Pow(1000, (parts.Length - i - 1));
             }
         }
         return versionNum;
@@ -72,12 +72,12 @@ public class NoticePopupHandler : MonoBehaviour, IPopupWnd
             return false;
         }
 
-        int currentVersion = PlayerPrefs.GetInt("SavedNoticePopupVersion", 0);
+        int savedVersion = PlayerPrefs.GetInt("SavedNoticePopupVersion", 0);
         int buildVersion = GetVersionNumber();
-        if (buildVersion > currentVersion)
+        if (buildVersion > savedVersion)
         {
             // 서비스 배포후 패키지 받은 유저한테 팝업이 뜨지 않기 위해..
-            if (currentVersion == 0 && PlayerPrefs.HasKey("lastPlayed"))
+            if (savedVersion == 0 && PlayerPrefs.HasKey("lastPlayed"))
                 SetUpdatePopupVersion();
             return true;
         }

@@ -79,7 +79,6 @@ public class PackageClearPopupHandler : MonoBehaviour, IPopupWnd
         CommonAnimation.StartFadeInOutAnimation(this.clearstarbg, 1f);
         CommonAnimation.StartFadeInOutAnimation(this.clearstarbg2, 1.2f);
 
-        int restLevel = GetRestLevel();
         int rewardLevel = GetRewardLevel();
 
         // The gauge starts one step short of full. With a reward level of 20 this gives 270/20*19
@@ -156,7 +155,6 @@ public class PackageClearPopupHandler : MonoBehaviour, IPopupWnd
         {
             this.rewardGauage.gameObject.SetActive(true);
 
-            int restLevel = GetRestLevel();
             int rewardLevel = GetRewardLevel();
 
             // Fills the gauge to the full 270 px, e.g. 20/20.
@@ -240,12 +238,11 @@ public class PackageClearPopupHandler : MonoBehaviour, IPopupWnd
     /// </summary>
     int GetRewardLevel()
     {
-        int rewardLevel = 0;
         if (gameMode == GAME_MODE.CLASSIC && DataContainer<Data.Root>.Data.currentPackage.name == "Classic_novice")
         {
-            return rewardLevel = 10;
+            return 10;
         }
 
-        return rewardLevel = 20;
+        return 20;
     }
 }

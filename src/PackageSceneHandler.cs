@@ -101,12 +101,12 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         scroll.ContentLength = gap * (packageCount + 1) + overlap;
     }
 
-    GAME_MODE ConvertStringToGameMode(string gameMode) {
-        if (gameMode == "PIXEL_ART") {
+    GAME_MODE ConvertStringToGameMode(string modeName) {
+        if (modeName == "PIXEL_ART") {
             return GAME_MODE.ART;
-        } else if (gameMode == "SPIN") {
+        } else if (modeName == "SPIN") {
             return GAME_MODE.SPIN;
-        } else if (gameMode == "MIRROR") {
+        } else if (modeName == "MIRROR") {
             return GAME_MODE.MIRROR;
         }
 

@@ -24,8 +24,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
         }
         set
         {
-            bool enable = value;
-            int enableInt = (enable == false) ? 0 : 1;
+            int enableInt = (value == false) ? 0 : 1;
             PlayerPrefs.SetInt("BAP_NOTIFICATION", enableInt);
             PlayerPrefs.Save();
         }
@@ -115,7 +114,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 
     void SetNotification(bool isActive)
     {
-        if (EnableNotification == true)
+        if (isActive == true)
         {
             notiIcon.SetSprite("icon_noti_on");
             notiBg.SetSprite("btn_green_m");
